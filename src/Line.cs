@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Briteto
+{
+    /// <summary>
+    /// Plain holder of two points; it has no behaviour of its own.
+    /// </summary>
+    public class Line : MonoBehaviour
+    {
+        public Vector3 p0;
+        public Vector3 p1;
+    }
+}
