@@ -17,6 +17,7 @@ namespace Briteto
 			
 			Next,
 			Previous,
+			CycleRight,
 			
 			PanStick,
 			

@@ -1294,7 +1294,7 @@ namespace Briteto
                 }
             }
             
-			if (CurrentLevel.levelTutorial != Tutorial.eTutorial.TutorialNone)
+			if (CurrentLevel.levelTutorial != Tutorial.eTutorial.None)
 			{ 
 				if (false == SaveGameManager.Active.IsTutorialComplete((CurrentLevel.levelTutorial)))
 				{
@@ -1741,7 +1741,7 @@ namespace Briteto
 			if(!SaveGameManager.Active.IsTutorialComplete(Tutorial.eTutorial.TutorialCharacterCustomisation)
 				&& SaveGameManager.Active.CurrentCoinAmount >= 500)
 			{
-				if(CurrentLevel.levelTutorial == Tutorial.eTutorial.TutorialNone
+				if(CurrentLevel.levelTutorial == Tutorial.eTutorial.None
 					|| SaveGameManager.Active.IsTutorialComplete(CurrentLevel.levelTutorial))
 				{
 					// If the character customisation tutorial is getting run then

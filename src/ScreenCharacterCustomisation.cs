@@ -694,7 +694,8 @@ namespace Briteto
 		}
 
 		/// <summary>
-		/// Get the number of locked item sets
+		/// Get the number of locked item sets a party pack can award (deluxe sets are bought with
+		/// real money only).
 		/// </summary>
 		/// <returns>The number of locked customisation sets.</returns>
 		public int GetNumberOfLockedCustomisationSets()
@@ -702,7 +703,7 @@ namespace Briteto
 			var lockedSetsCount = 0;
 			foreach (var pair in characterCustomisationSets)
 			{
-				if (!SaveGameManager.Active.Collectables.IsItemSetUnlocked(pair.Value.itemSetName))
+				if (!pair.Value.deluxeSet && !SaveGameManager.Active.Collectables.IsItemSetUnlocked(pair.Value.itemSetName))
 				{
 					lockedSetsCount++;
 				}
@@ -733,7 +734,8 @@ namespace Briteto
 				{
 					if (!collectables.IsItemSetUnlocked(pair.Value.itemSetName))
 					{
-						if (!includeDeluxeItemSets || pair.Value.deluxeSet)
+						// Deluxe sets are left out unless asked for.
+						if (includeDeluxeItemSets || !pair.Value.deluxeSet)
 						{
 							availableSets.Add(pair.Value);
 						}
@@ -1320,7 +1322,8 @@ namespace Briteto
 		{
 			currentCategory = category;
 			ignoreChangeItemTimer = 0.0f;
-			FlipperEffectManager.MoveTo(this, CategorySelectionHighlight.gameObject, customisationCategoryButtons[category].transform.position, transitionTime, FlipperEffectManager.TransformData.TransitionType.Exponential);
+			// The button's position is a world one, so the move is told so (localSpace false).
+			FlipperEffectManager.MoveTo(this, CategorySelectionHighlight.gameObject, customisationCategoryButtons[category].transform.position, transitionTime, FlipperEffectManager.TransformData.TransitionType.Exponential, null, false);
 			// The category index Count stands for the item-set page, which needs one button per
 			// item set plus NUM_PARTY_PACK_ITEMS for the party pack button in slot 0; real
 			// categories use their configured numItems.
@@ -1595,9 +1598,10 @@ namespace Briteto
 			ObjectData btnData = null;
 			Image coinSprite = null;
 			Text btnText = null;
-			// Only unlocked sets get a preview button. Slots after the unlocked sets show the
+			// Only unlocked sets get a preview button; each unlock state is refreshed first, so a set
+			// unlocked since the previews were built shows up. Slots after the unlocked sets show the
 			// locked text and are made non-interactable.
-			List<CustomisationItemSet> unlockedCustomisationItems = customisationItemSets.Where(item => item.Unlocked).ToList();
+			List<CustomisationItemSet> unlockedCustomisationItems = customisationItemSets.Where(item => { item.Refresh(); return item.Unlocked; }).ToList();
 			
 			buttonsMoving = 0;
 			
@@ -1633,11 +1637,9 @@ namespace Briteto
 			Vector3 partyPackPosition = partyPackAvailable ? new Vector3(0, -45.0f, 0) : Vector3.zero;
 			PositionPreviewObject(itemPreview, 0, new Vector3(itemInverseScale, itemInverseScale, itemInverseScale), partyPackPosition, Quaternion.identity);
 			
-			// The party pack button is aligned at grid slot numButtonsNeeded - 1, and set i is
-			// aligned at numButtonsNeeded - itemIndex - 2. The grid is filled in reverse, which is
-			// why ScrollToButton inverts the index. With 5 sets (6 buttons), the pack goes to slot
-			// 5 and the first set to slot 4.
-			AlignButton(button, numButtonsNeeded - 1, (Transform)btnData.data[1]);
+			// Each button is aligned at its own list index, as AlignButton requires: the party pack
+			// goes to slot 0 and set button i to slot i, the order navigation and scrolling assume.
+			AlignButton(button, 0, (Transform)btnData.data[1]);
 			
 			// Populate the rest of the buttons
 			for(int i = 1, itemIndex = 0; i < numButtonsNeeded; ++i, ++itemIndex)
@@ -1697,7 +1699,7 @@ namespace Briteto
 					}
 				}
 				
-				AlignButton(button, numButtonsNeeded - itemIndex - 2, (Transform)btnData.data[1]);
+				AlignButton(button, i, (Transform)btnData.data[1]);
 				
 				// Wait for the next btn delay.
 				yield return new WaitForSeconds(ButtonAppearanceDelay);

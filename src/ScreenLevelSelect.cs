@@ -358,7 +358,7 @@ namespace Briteto
 
             SetButtonsInteractable(false);
 
-            uiInstance.LoadPartyRoom();
+            uiInstance.LoadPartyRoom(false, false);
         }
 
         private void InitialiseLevelSelectButtons()
@@ -512,7 +512,7 @@ namespace Briteto
                     {
                         // levelIndex is captured per iteration, so each button's ad callback
                         // receives its own zero-based index as the ad data.
-                        levelSelectButton.SetToViewAd(false,() =>
+                        levelSelectButton.SetToViewAd(true, () =>
                             {
                                 BritetoAds.Instance.ShowRewardedVideoAd(OnLevelUnlockAdvertisementComplete, levelIndex);
                             });

@@ -53,7 +53,7 @@ namespace Briteto
 		{
 			CharacterCustomisationTutorialHand.SetActive(false);
 
-			ButtonMenuImage = ButtonMenu.GetComponentInChildren<Image>();
+			ButtonMenuImage = ButtonMenu.GetComponentInChildren<Image>(true);
 
 			// Clear any listeners wired in the inspector first, so a click toggles sound only once
 			// and the sprite swap stays in step.

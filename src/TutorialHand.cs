@@ -316,6 +316,7 @@ namespace Briteto
             endTutorialCallback = onEndCallback;
 
             //Move hand to position
+            spawnWorldPosition.z = tutorialHandZLock;
             myTransform.position = spawnWorldPosition;
 
             if(flipperManager.ControllerActive)
@@ -490,7 +491,7 @@ namespace Briteto
                     {
                         myTransform.position = (Vector3)position;
                     },
-                    new object[] { startTile.transform.position, swipeDestWorldPosition },
+                    new object[] { startPos, swipeDestWorldPosition },
                     swipeDuration,
                     TransitionCurve.GenerateEaseOutCurve(swipeCurveTangent)
                 );

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Briteto
+{
+	/// <summary>Builds the prefab Screens/ScreenPurchaseIAP: a dimmed screen saying a purchase is on its way.</summary>
+	public static class ScreenPurchaseIAPPrefab
+	{
+		[Prefab("Screens/ScreenPurchaseIAP")]
+		public static GameObject Build()
+		{
+			GameObject root = new GameObject("ScreenPurchaseIAP", typeof(RectTransform));
+			root.AddComponent<ScreenPurchaseIAP>();
+			root.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
+
+			GameObject label = new GameObject("TextPurchasing", typeof(RectTransform));
+			label.transform.SetParent(root.transform, false);
+			label.AddComponent<Text>().text = "hud_purchasing";
+			label.AddComponent<LocaliseText>();
+			return root;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Briteto
+{
+	/// <summary>
+	/// How a SplineWalker goes on at the end of its spline: stop, start again, or turn back.
+	/// </summary>
+	public enum SplineWalkerMode
+	{
+		Once,
+		Loop,
+		PingPong
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in of the Unity runtime: UnityEngine.CanvasGroup. Its interactable flag also governs the Selectables
+// under it (see UnityEngine.UI.Selectable.IsInteractable).
+namespace UnityEngine
+{
+	public sealed class CanvasGroup : Behaviour
+	{
+		[SerializeField] private float m_Alpha = 1f;
+		[SerializeField] private bool m_Interactable = true;
+
+		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+	}
+}

@@ -1,0 +1,39 @@
+// Stand-in of the Unity runtime: UnityEngine.Color (components 0..1).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static Color white => new Color(1f, 1f, 1f, 1f);
+		public static Color black => new Color(0f, 0f, 0f, 1f);
+		public static Color clear => new Color(0f, 0f, 0f, 0f);
+		public static Color red => new Color(1f, 0f, 0f, 1f);
+		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
+
+		public static Color LerpUnclamped(Color a, Color b, float t) =>
+			new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+
+		/// <summary>Exact equality of the four components.</summary>
+		public static bool operator ==(Color lhs, Color rhs) => lhs.Equals(rhs);
+		public static bool operator !=(Color lhs, Color rhs) => !lhs.Equals(rhs);
+
+		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+
+		public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+		public override bool Equals(object other) => other is Color c && Equals(c);
+		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+
+		public override string ToString() =>
+			string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in of the Unity runtime: UnityEngine.UI.CanvasScaler. It holds the canvas's scale factor.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class CanvasScaler : UIBehaviour
+	{
+		[SerializeField] private float m_ScaleFactor = 1f;
+
+		public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = Mathf.Max(0.01f, value); }
+	}
+}
