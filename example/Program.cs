@@ -33,7 +33,17 @@ namespace Briteto
 			cameraObject.transform.position = new Vector3(10f, 4f, -792f);
 			Camera camera = cameraObject.AddComponent<Camera>();
 			camera.fieldOfView = 1f;
+			camera.cullingMask = ~LayerMask.GetMask("UIOverlay");
 			SmoothCameraFollow smoothCamera = cameraObject.AddComponent<SmoothCameraFollow>();
+
+			// The overlay canvas's camera: it draws the UIOverlay layer, one unit a pixel at the canvas. It stands
+			// as far from the canvas as the main camera from the fox while customising (UI.ZoomInToCharacter), so a
+			// UI point carried through its screen point into the main camera (the pet's anchor) lands by the fox.
+			GameObject uiCameraObject = NewRoot("UICamera");
+			uiCameraObject.transform.position = new Vector3(0f, 0f, -171f);
+			Camera uiCamera = uiCameraObject.AddComponent<Camera>();
+			uiCamera.fieldOfView = 144.86f;
+			uiCamera.cullingMask = LayerMask.GetMask("UIOverlay");
 			GameObject background = BuildBackground();
 			smoothCamera.Background = background;
 
@@ -42,6 +52,7 @@ namespace Briteto
 			manager.CharacterPrefab = Resources.Load<GameObject>("Prefabs/Fox");
 			manager.MoveMarker = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/MoveMarker"));
 			manager.smoothCamera = smoothCamera;
+			manager.UiCamera = uiCamera;
 			manager.cannonParticles = new ParticleSystem[] { NewRoot("CannonParticles").AddComponent<ParticleSystem>() };
 			manager.cannonParticles[0].gameObject.SetActive(true);
 			manager.levelSelectCameraLocator = NewRoot("LevelSelectCameraLocator").transform;
@@ -63,6 +74,7 @@ namespace Briteto
 			// The background wakes before FlipperManager: its Start caches the fox that
 			// FlipperManager's first theme change may read.
 			cameraObject.SetActive(true);
+			uiCameraObject.SetActive(true);
 			background.SetActive(true);
 			managerObject.SetActive(true);
 			eventSystem.SetActive(true);

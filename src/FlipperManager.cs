@@ -634,9 +634,13 @@ namespace Briteto
                 PlayerCharacter.State != Character.CharacterState.EXIT && 
 				State != GameState.WORLDSELECT && DragTile == null && cameraCanPan)
 			{
-				if ((Input.touchCount > 0 || Input.GetMouseButton(PAN_CAMERA_MOUSE_BUTTON) || 0 != FlipperInput.GetAxis("Zoom")) && !ControllerActive)
+				if (Input.touchCount > 0 && !ControllerActive)
 				{
 					MultiTouchHandler();
+				}
+				else if ((Input.GetMouseButton(PAN_CAMERA_MOUSE_BUTTON) || 0 != FlipperInput.GetAxis("Zoom")) && !ControllerActive)
+				{
+					MouseInputHandler();
 				}
                 else if (ControllerActive)
                 {

@@ -100,7 +100,6 @@ namespace Briteto
 			}
 
 			string path = GetProfilePath(activeProfileIndex);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			using (FileStream stream = File.Create(path))
 			{
 				serializer.Serialize(stream, Active);

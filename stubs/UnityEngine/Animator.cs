@@ -1,5 +1,6 @@
 // Stand-in of the Unity runtime: UnityEngine.Animator. It plays no clips and has no state machine: it records the
-// parameters and triggers set on it and the state last played. A state has no motion, so, as an empty state in
+// parameters and triggers set on it and the state last played or triggered (a trigger stands for the controller's
+// transition into the state of the same name). A state has no motion, so, as an empty state in
 // Unity, it lasts one second: its normalizedTime counts seconds (times speed) since it was entered.
 using System.Collections.Generic;
 
@@ -21,8 +22,12 @@ namespace UnityEngine
 		/// <summary>The bool parameter, or whether the trigger of that name is set.</summary>
 		public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
-		/// <summary>Sets the trigger; it stays set until ResetTrigger, since no transition consumes it here.</summary>
-		public void SetTrigger(string name) { bools[name] = true; }
+		/// <summary>Sets the trigger and enters the state of that name; the trigger stays set until ResetTrigger.</summary>
+		public void SetTrigger(string name)
+		{
+			bools[name] = true;
+			Play(name);
+		}
 		public void ResetTrigger(string name) { bools[name] = false; }
 
 		public void Play(string stateName) => Play(stateName, -1, 0f);

@@ -128,8 +128,9 @@ namespace UnityEngine
 		public static bool Click(string name)
 		{
 			EventSystem events = EventSystem.current;
-			Component handler = Object.FindObjectsOfType<Component>().FirstOrDefault(c => c is IPointerClickHandler && c.name == name
-				&& (!(c is Behaviour behaviour) || behaviour.enabled));
+			// As a click on a child graphic, a click on an object without a handler reaches its nearest ancestor with one.
+			Component handler = Object.FindObjectsOfType<Transform>().Where(t => t.name == name)
+				.Select(t => ClickHandlerOf(t)).OrderBy(c => c == null ? 2 : c.name == name ? 0 : 1).FirstOrDefault();
 			if (events == null || handler == null)
 			{
 				Debug.LogWarning("click: no active UI object named " + name + " to click");
@@ -142,13 +143,25 @@ namespace UnityEngine
 			return true;
 		}
 
+		private static Component ClickHandlerOf(Transform target)
+		{
+			for (; target != null; target = target.parent)
+			{
+				Component handler = target.gameObject.GetComponents<Component>().FirstOrDefault(c => c is IPointerClickHandler && (!(c is Behaviour behaviour) || behaviour.enabled));
+				if (handler != null)
+					return handler;
+			}
+			return null;
+		}
+
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
 		public static void SetJoystickNames(params string[] names) { Input.joystickNames = names; }
 		#endregion
 
 		/// <summary>What the screen shows: the active texts and buttons (pressable or not), then the objects with an
-		/// enabled renderer whose position is in Camera.main's view, at their screen positions.</summary>
+		/// enabled renderer whose position is in view of the camera that draws its layer (Camera.main first), at their
+		/// screen positions.</summary>
 		public static string Describe()
 		{
 			StringBuilder text = new StringBuilder("UI:\n");
@@ -161,9 +174,10 @@ namespace UnityEngine
 					text.Append("  ").Append(button.name).Append(button.IsInteractable() ? " (pressable)\n" : " (not pressable)\n");
 			}
 			text.Append("World:\n");
-			Camera camera = Camera.main;
+			Camera[] cameras = new[] { Camera.main }.Concat(Camera.allCameras).Where(c => c != null).ToArray();
 			foreach (Renderer renderer in components.OfType<Renderer>())
 			{
+				Camera camera = cameras.FirstOrDefault(c => (c.cullingMask & (1 << renderer.gameObject.layer)) != 0);
 				Vector3 point = camera != null && renderer.enabled ? camera.WorldToScreenPoint(renderer.transform.position) : Vector3.back;
 				if (point.z > 0f && point.x >= 0f && point.x <= Screen.width && point.y >= 0f && point.y <= Screen.height)
 					text.Append("  ").Append(renderer.name).Append(" at (").Append(Mathf.RoundToInt(point.x)).Append(", ").Append(Mathf.RoundToInt(point.y)).Append(")\n");

@@ -1,0 +1,142 @@
+using Briteto;
+using UnityEngine;
+using Xunit;
+
+namespace Flipper.Tests
+{
+	/// <summary>The slide-in menu (job 8): its buttons on each screen, the music and sound toggles kept in the
+	/// save, restart, quit, credits, the world's cutscene and restore purchases.</summary>
+	public class MenuTests
+	{
+		private static void OpenMenu()
+		{
+			GameScene.Click("ButtonMenu");
+			Player.Wait(0.5f);
+		}
+
+		[Fact]
+		public void TheMenuOpensWithTheButtonsOfWorldSelectAndCloses()
+		{
+			GameScene.Start();
+
+			OpenMenu();
+			Assert.True(UI.Instance.ScreenMenu.IsMenuVisible);
+			string screen = Player.Describe();
+			Assert.Contains("ButtonRestoreTransactions (pressable)", screen);
+			Assert.Contains("ButtonCredits (pressable)", screen);
+			Assert.Contains("ButtonMusic (pressable)", screen);
+			Assert.DoesNotContain("ButtonRestart", screen);
+			Assert.DoesNotContain("ButtonQuit", screen);
+			Assert.DoesNotContain("ButtonCutscene", screen);
+
+			OpenMenu();
+			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
+			Assert.DoesNotContain("ButtonMusic", Player.Describe());
+		}
+
+		[Fact]
+		public void MusicAndSoundSwitchedOffStayOffAfterARestart()
+		{
+			GameScene.Start();
+			OpenMenu();
+			GameScene.Click("ButtonMusic");
+			GameScene.Click("ButtonSFX");
+
+			Assert.False(SaveGameManager.Active.Music);
+			Assert.False(SaveGameManager.Active.SFX);
+			Assert.False(FlipperAudioManager.Instance.music.isPlaying);
+
+			GameScene.Start(keepSave: true);
+
+			FlipperAudioManager audio = FlipperAudioManager.Instance;
+			Assert.False(SaveGameManager.Active.Music);
+			Assert.False(audio.playMusic);
+			Assert.False(audio.music.isPlaying);
+			Assert.True(audio.PlaySound("UI_click").mute);
+
+			OpenMenu();
+			GameScene.Click("ButtonMusic");
+			GameScene.Click("ButtonSFX");
+			Assert.True(SaveGameManager.Active.Music && SaveGameManager.Active.SFX);
+			Assert.True(audio.music.isPlaying);
+			Assert.False(audio.PlaySound("UI_click").mute);
+		}
+
+		[Fact]
+		public void InALevelRestartStartsItAgainAndQuitReturnsToLevelSelect()
+		{
+			GameScene.Start();
+			GameScene.EnterWorld();
+			GameScene.Click("levelSelectButton_0");
+			Player.Wait(6f);
+			Player.Drag(1585, 618, 1745, 618);
+			Assert.Equal(1, FlipperManager.Instance.CurrentLevel.CurrentFlips);
+
+			OpenMenu();
+			string screen = Player.Describe();
+			Assert.Contains("ButtonRestart (pressable)", screen);
+			Assert.Contains("ButtonQuit (pressable)", screen);
+			Assert.DoesNotContain("ButtonCredits", screen);
+			GameScene.Click("ButtonRestart");
+			Player.Wait(6f);
+
+			Assert.Equal(FlipperManager.GameState.GAME, FlipperManager.Instance.State);
+			Assert.Equal(0, FlipperManager.Instance.CurrentLevel.CurrentFlips);
+			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
+
+			OpenMenu();
+			GameScene.Click("ButtonQuit");
+			Player.Wait(4f);
+
+			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
+			Assert.Equal(-1, FlipperManager.Instance.LevelNumber);
+		}
+
+		[Fact]
+		public void CreditsFromWorldSelectPlayTheCreditsLevelAndReturnToWorldSelect()
+		{
+			GameScene.Start();
+			OpenMenu();
+			GameScene.Click("ButtonCredits");
+			Player.Wait(6f);
+
+			Assert.Equal(FlipperManager.GameState.GAME, FlipperManager.Instance.State);
+			Assert.Equal(FlipperManager.LEVEL_NAME_CREDITS, FlipperManager.Instance.CurrentLevelName);
+
+			// Walk to the exit (cell 15, 1), the camera following the fox.
+			Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(26f, 2f, 0f));
+			Player.Tap(point.x, point.y);
+			Player.Wait(5f);
+			point = Camera.main.WorldToScreenPoint(new Vector3(30f, 2f, 0f));
+			Player.Tap(point.x, point.y);
+			Player.Wait(10f);
+
+			Assert.Equal(FlipperManager.GameState.WORLDSELECT, FlipperManager.Instance.State);
+			// The credits' coins are not saved.
+			Assert.Equal(0, SaveGameManager.Active.CurrentCoinAmount);
+		}
+
+		[Fact]
+		public void TheCutsceneAndRestorePurchasesButtonsWork()
+		{
+			GameScene.Start();
+			OpenMenu();
+			GameScene.Click("ButtonRestoreTransactions");
+			Player.Wait(1f);
+			Assert.Contains("Heading: \"Restore Purchases\"", Player.Describe());
+			GameScene.Click("ButtonOK");
+			OpenMenu();
+
+			GameScene.EnterWorld();
+			OpenMenu();
+			GameScene.Click("ButtonCutscene");
+			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
+			Player.Wait(0.5f);
+			Assert.DoesNotContain("ButtonReturnToWorldSelect", Player.Describe());
+
+			Player.Wait(4f);
+			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
+			Assert.Contains("ButtonReturnToWorldSelect (pressable)", Player.Describe());
+		}
+	}
+}
