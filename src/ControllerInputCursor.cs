@@ -369,9 +369,9 @@ namespace Briteto
 
 			// make player skate
 			float playerHoriz = FlipperInput.GetAxis("MoveFoxHorizontal");
-			// The hero is sent only while the character state is NULL, so holding the stick does
-			// not resend a destination while it is already moving.
-			if (Mathf.Abs(playerHoriz) > 0 && playerCharacter.State == Character.CharacterState.NULL)
+			// The hero is sent only while it rests (IDLE), so holding the stick does not resend a
+			// destination while it is already moving.
+			if (Mathf.Abs(playerHoriz) > 0 && playerCharacter.State == Character.CharacterState.IDLE)
 			{
 				SetPlayerDestinationAdjacent(playerHoriz);
 			}

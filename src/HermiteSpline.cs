@@ -280,6 +280,8 @@ namespace Briteto
             // Ensure we are alwasy using a normalised value for t.
             while (t > 1.0f)
                 t--;
+            while (t < 0.0f)
+                t++;
 
             if (loop)
             {
@@ -366,6 +368,8 @@ namespace Briteto
             // Ensure we are alwasy using a normalised value for t.
             while (t > 1.0f)
                 t--;
+            while (t < 0.0f)
+                t++;
 
             if (loop)
             {

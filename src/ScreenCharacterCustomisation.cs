@@ -976,6 +976,8 @@ namespace Briteto
 				// Use coins to buy random.
 				uiInstance.CoinDisplay.AddCoins(-coinCost);
 				SaveGameManager.Active.CurrentCoinAmount -= coinCost;
+				// The coins spent are the economy's customisation sink (FlipperAnalytics.ResourceItemType.CustomisationItem).
+				FlipperAnalytics.LogResourceEvent(FlipperAnalytics.ResourceFlowType.Sink, coinCost, FlipperAnalytics.ResourceItemType.CustomisationItem, "PartyPack");
 				// In the tutorial this returns only the tutorial set. Otherwise it returns every
 				// locked set; with none, Random.Range(0, 0) returns 0 and indexing throws. The
 				// button is made unavailable when no sets are locked.

@@ -1616,6 +1616,8 @@ namespace Briteto
                 btn.gameObject.SetActive(true);
             }
             WorldTitle.transform.parent.gameObject.SetActive(true);
+            // Hides again the buttons this world does not show (World_00's party room and page buttons).
+            UpdateLevelSelect(FlipperManager.Instance.CurrentLevelTheme, levelSelectCurrentPage);
 
             // Flicker buttons onto screen
             yield return StartCoroutine(ShowLevelSelectCoroutine());

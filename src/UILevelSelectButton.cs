@@ -65,13 +65,19 @@ namespace Briteto
 		}
 
 		/// <summary>
-		/// Shows the state and badge flags set on this button.
+		/// Shows the state and badge flags set on this button. A locked button stops taking clicks
+		/// at once (a profile reset locks levels while the screen is up); SetButtonsInteractable
+		/// enables the others.
 		/// </summary>
 		public void RefreshDisplay()
 		{
 			bool locked = AvailableState.Locked == State;
 			LockedImage.enabled = locked;
 			LevelText.enabled = !locked;
+			if (locked)
+			{
+				Button.interactable = false;
+			}
 
 			LevelCompleteBadge.Icon.enabled = LevelCompleted;
 			CoinsCollectedBadge.Icon.enabled = CoinsCollected;

@@ -1,12 +1,12 @@
 // Stand-in of the Unity runtime: UnityEngine.LayerMask, with the layers at fixed numbers: Unity's built-in ones
-// and the game's own "UIOverlay" (8, the first user layer).
+// and the game's own "UIOverlay" (8, the first user layer) and "3DUI" (9).
 using System;
 
 namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		private static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "UIOverlay" };
+		private static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "UIOverlay", "3DUI" };
 
 		private int m_Mask;
 

@@ -8,7 +8,7 @@ namespace Flipper.Tests
 	/// save, restart, quit, credits, the world's cutscene and restore purchases.</summary>
 	public class MenuTests
 	{
-		private static void OpenMenu()
+		private static void ToggleMenu()
 		{
 			GameScene.Click("ButtonMenu");
 			Player.Wait(0.5f);
@@ -19,7 +19,7 @@ namespace Flipper.Tests
 		{
 			GameScene.Start();
 
-			OpenMenu();
+			ToggleMenu();
 			Assert.True(UI.Instance.ScreenMenu.IsMenuVisible);
 			string screen = Player.Describe();
 			Assert.Contains("ButtonRestoreTransactions (pressable)", screen);
@@ -29,7 +29,7 @@ namespace Flipper.Tests
 			Assert.DoesNotContain("ButtonQuit", screen);
 			Assert.DoesNotContain("ButtonCutscene", screen);
 
-			OpenMenu();
+			ToggleMenu();
 			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
 			Assert.DoesNotContain("ButtonMusic", Player.Describe());
 		}
@@ -38,7 +38,7 @@ namespace Flipper.Tests
 		public void MusicAndSoundSwitchedOffStayOffAfterARestart()
 		{
 			GameScene.Start();
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonMusic");
 			GameScene.Click("ButtonSFX");
 
@@ -54,7 +54,7 @@ namespace Flipper.Tests
 			Assert.False(audio.music.isPlaying);
 			Assert.True(audio.PlaySound("UI_click").mute);
 
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonMusic");
 			GameScene.Click("ButtonSFX");
 			Assert.True(SaveGameManager.Active.Music && SaveGameManager.Active.SFX);
@@ -72,7 +72,7 @@ namespace Flipper.Tests
 			Player.Drag(1585, 618, 1745, 618);
 			Assert.Equal(1, FlipperManager.Instance.CurrentLevel.CurrentFlips);
 
-			OpenMenu();
+			ToggleMenu();
 			string screen = Player.Describe();
 			Assert.Contains("ButtonRestart (pressable)", screen);
 			Assert.Contains("ButtonQuit (pressable)", screen);
@@ -84,7 +84,7 @@ namespace Flipper.Tests
 			Assert.Equal(0, FlipperManager.Instance.CurrentLevel.CurrentFlips);
 			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
 
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonQuit");
 			Player.Wait(4f);
 
@@ -96,7 +96,7 @@ namespace Flipper.Tests
 		public void CreditsFromWorldSelectPlayTheCreditsLevelAndReturnToWorldSelect()
 		{
 			GameScene.Start();
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonCredits");
 			Player.Wait(6f);
 
@@ -104,11 +104,9 @@ namespace Flipper.Tests
 			Assert.Equal(FlipperManager.LEVEL_NAME_CREDITS, FlipperManager.Instance.CurrentLevelName);
 
 			// Walk to the exit (cell 15, 1), the camera following the fox.
-			Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(26f, 2f, 0f));
-			Player.Tap(point.x, point.y);
+			GameScene.TapCell(13, 1);
 			Player.Wait(5f);
-			point = Camera.main.WorldToScreenPoint(new Vector3(30f, 2f, 0f));
-			Player.Tap(point.x, point.y);
+			GameScene.TapCell(15, 1);
 			Player.Wait(10f);
 
 			Assert.Equal(FlipperManager.GameState.WORLDSELECT, FlipperManager.Instance.State);
@@ -120,23 +118,33 @@ namespace Flipper.Tests
 		public void TheCutsceneAndRestorePurchasesButtonsWork()
 		{
 			GameScene.Start();
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonRestoreTransactions");
 			Player.Wait(1f);
 			Assert.Contains("Heading: \"Restore Purchases\"", Player.Describe());
 			GameScene.Click("ButtonOK");
-			OpenMenu();
+			ToggleMenu();
 
 			GameScene.EnterWorld();
-			OpenMenu();
+			ToggleMenu();
 			GameScene.Click("ButtonCutscene");
 			Assert.False(UI.Instance.ScreenMenu.IsMenuVisible);
-			Player.Wait(0.5f);
-			Assert.DoesNotContain("ButtonReturnToWorldSelect", Player.Describe());
+			// The level select buttons leave the screen while it plays.
+			bool buttonsHidden = false;
+			for (int frame = 0; frame < 60 && !buttonsHidden; frame++)
+			{
+				Player.Frame();
+				buttonsHidden = !Player.Describe().Contains("ButtonReturnToWorldSelect");
+			}
+			Assert.True(buttonsHidden);
 
 			Player.Wait(4f);
 			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
-			Assert.Contains("ButtonReturnToWorldSelect (pressable)", Player.Describe());
+			string screen = Player.Describe();
+			Assert.Contains("ButtonReturnToWorldSelect (pressable)", screen);
+			// The buttons come back as World_00 shows them: no party room, no pages.
+			Assert.DoesNotContain("ButtonPartyRoom", screen);
+			Assert.DoesNotContain("ButtonLevelSelectNext", screen);
 		}
 	}
 }

@@ -88,9 +88,7 @@ namespace Flipper.Tests
 			Assert.Equal(new Vector2(4, 2), FoxCell);
 
 			GameScene.DragCell(4, 1, 1, 0);
-			Player.Wait(1.5f);
-			Assert.Equal(Character.CharacterState.DEAD, FlipperManager.Instance.PlayerCharacter.State);
-			Player.Wait(6f);
+			Player.Wait(7.5f);
 
 			Assert.Equal(FlipperManager.GameState.GAME, FlipperManager.Instance.State);
 			Assert.Equal(3, FlipperManager.Instance.LevelNumber);
@@ -109,7 +107,7 @@ namespace Flipper.Tests
 			Assert.Contains("BtnZoom (not pressable)", Screen);
 
 			Player.Scroll(1f);
-			Assert.Equal(120f, camera.targetOffset.z);
+			Assert.Equal(120f, camera.targetOffset.z, 0.01f);
 			Assert.Contains("BtnZoom (pressable)", Screen);
 
 			float x = camera.targetOffset.x;

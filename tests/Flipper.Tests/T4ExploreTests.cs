@@ -23,18 +23,10 @@ namespace Flipper.Tests
 		public void Explore()
 		{
 			GameScene.Start();
-			for (int n = 1; n <= 3; n++)
-				SaveGameManager.Active.SaveLevelData(FlipperLevelManager.LevelTheme.World_00, n, new LevelSaveData(n, true, true, true, 1, 0, 0));
-			GameScene.Click("ButtonPlayGameIntro");
-			for (int i = 0; i < 6; i++) { Player.Wait(0.5f); output.WriteLine(i + " skip " + Object.FindObjectsOfType<SkipFingerDisplay>().Length + " cut " + Object.FindObjectsOfType<FlipperCutscene>().Length + " state " + FlipperManager.Instance.State + " fox " + FlipperManager.Instance.PlayerCharacter.State + " wipe " + UI.Instance.FoxWipe.activeSelf); }
-			output.WriteLine(Player.Describe());
-			Player.Down(900, 500);
-			for (int i = 0; i < 6; i++) { Player.Wait(0.2f); output.WriteLine(i + " skip " + Object.FindObjectsOfType<SkipFingerDisplay>().Length + " cut " + Object.FindObjectsOfType<FlipperCutscene>().Length + " state " + FlipperManager.Instance.State + " fox " + FlipperManager.Instance.PlayerCharacter.State+ " wipe " + UI.Instance.FoxWipe.activeSelf); }
-			Player.Up();
-			for (int i = 0; i < 6; i++) { Player.Wait(0.5f); output.WriteLine(i + " skip " + Object.FindObjectsOfType<SkipFingerDisplay>().Length + " cut " + Object.FindObjectsOfType<FlipperCutscene>().Length + " state " + FlipperManager.Instance.State + " fox " + FlipperManager.Instance.PlayerCharacter.State+ " wipe " + UI.Instance.FoxWipe.activeSelf + " played " + SaveGameManager.Active.GameIntroCutscenePlayed); }
-			output.WriteLine(Player.Describe());
-			GameScene.EnterWorld();
-			output.WriteLine(Player.Describe());
+			GameScene.Click("buttonContinueWithTrailers");
+			int first = -1, last = -1;
+			for (int i = 0; i < 120; i++) { Player.Frame(); if (Object.FindObjectsOfType<SkipFingerDisplay>().Length > 0) { if (first < 0) first = i; last = i; } }
+			output.WriteLine("display frames " + first + ".." + last);
 			foreach (string l in Player.Log) output.WriteLine(l);
 		}
 	}

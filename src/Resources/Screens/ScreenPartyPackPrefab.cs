@@ -24,11 +24,11 @@ namespace Briteto
 			screen.backgroundEffect.AddComponent<Image>();
 
 			// The pack is found by a ray from the overlay camera, so it sits on the UIOverlay layer
-			// with a collider.
+			// with a collider (shallow: that camera stands 171 units in front of the canvas).
 			screen.partyPackItem = Child(root.transform, "PartyPack", new Vector3(0.0f, -100.0f, 0.0f));
 			screen.partyPackItem.layer = LayerMask.NameToLayer("UIOverlay");
 			screen.partyPackItem.AddComponent<Animator>();
-			screen.partyPackItem.AddComponent<BoxCollider>().size = new Vector3(400.0f, 400.0f, 400.0f);
+			screen.partyPackItem.AddComponent<BoxCollider>().size = new Vector3(400.0f, 400.0f, 100.0f);
 			screen.partyPackItem.AddComponent<MeshRenderer>().material = Resources.Load<Material>("CharacterCustomisation/Materials/PartyPack");
 
 			screen.openParticleEffects = new[] { Child(root.transform, "OpenParticles", new Vector3(0.0f, -100.0f, 0.0f)).AddComponent<ParticleSystem>() };
