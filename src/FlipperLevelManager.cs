@@ -53,6 +53,12 @@ namespace Briteto
 		/// </summary>
 		private static readonly Vector3 HalfCell = new Vector3(0.5f * CELL_SIZE, 0.5f * CELL_SIZE, 0f);
 
+		/// <summary>
+		/// The open sky around a level's grid that its bounds take in: FlipperManager keeps the
+		/// camera 6 units inside the bounds, so the camera can still centre on the edge cells.
+		/// </summary>
+		private static readonly Vector3 BoundsMargin = new Vector3(3f * CELL_SIZE, 3f * CELL_SIZE, 0f);
+
 		private static readonly Dictionary<char, BaseTile.TileType> TileCharacters = new Dictionary<char, BaseTile.TileType>
 		{
 			{ '#', BaseTile.TileType.Ground },
@@ -299,8 +305,8 @@ namespace Briteto
 		private void UpdateBounds()
 		{
 			Vector3 lastCell = LevelArrayToWorldPosition(new Vector2(LevelArray.GetLength(0) - 1, LevelArray.GetLength(1) - 1));
-			MinimumLevelWorldPosition = LevelArrayToWorldPosition(Vector2.zero) - HalfCell;
-			MaximumLevelWorldPosition = lastCell + HalfCell;
+			MinimumLevelWorldPosition = LevelArrayToWorldPosition(Vector2.zero) - HalfCell - BoundsMargin;
+			MaximumLevelWorldPosition = lastCell + HalfCell + BoundsMargin;
 
 			if (null == midPosition)
 			{

@@ -39,18 +39,23 @@ namespace Flipper.Tests
 		}
 
 		[Fact]
-		public void AWorldIntroPlaysOnTheFirstVisitOnly()
+		public void AWorldIntroPlaysOnTheFirstVisitOnlyUntilAHoldSkipsIt()
 		{
 			GameScene.Start();
 			GameScene.Click("buttonContinueWithTrailers");
-			Player.Wait(0.8f);
-			Assert.Equal(1, Count<SkipFingerDisplay>());
-			Assert.DoesNotContain("levelSelectButton_0", Player.Describe());
-
 			Player.Wait(3f);
+			Assert.Equal(1, Count<SkipFingerDisplay>());
+			Assert.DoesNotContain("WorldTitle", Player.Describe());
+			Assert.Equal(Character.CharacterState.INVALID, FlipperManager.Instance.PlayerCharacter.State);
+
+			Player.Down(960f, 540f);
+			Player.Wait(1f);
+			Player.Up();
+			Player.Wait(2f);
 			Assert.Equal(0, Count<SkipFingerDisplay>());
 			Assert.True(SaveGameManager.Active.GetWorldIntroPlayed(FlipperLevelManager.LevelTheme.World_00));
-			Assert.Contains("levelSelectButton_0 (pressable)", Player.Describe());
+			Assert.Contains("WorldTitle", Player.Describe());
+			Assert.Equal(Character.CharacterState.IDLE, FlipperManager.Instance.PlayerCharacter.State);
 
 			GameScene.Click("ButtonReturnToWorldSelect");
 			Player.Wait(3f);

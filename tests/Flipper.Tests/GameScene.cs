@@ -25,11 +25,19 @@ namespace Flipper.Tests
 			Player.Wait(4f);
 		}
 
-		/// <summary>From world select into the current world's level select.</summary>
+		/// <summary>From world select into the current world's level select, holding to skip the world's intro on a
+		/// first visit.</summary>
 		public static void EnterWorld()
 		{
 			Click("buttonContinueWithTrailers");
-			Player.Wait(4f);
+			Player.Wait(2f);
+			if (UnityEngine.Object.FindObjectsOfType<SkipFingerDisplay>().Length > 0)
+			{
+				Player.Down(960f, 540f);
+				Player.Wait(1f);
+				Player.Up();
+			}
+			Player.Wait(3f);
 		}
 
 		/// <summary>Clicks a UI object by name and fails the test when there is none.</summary>

@@ -138,7 +138,11 @@ namespace Flipper.Tests
 			}
 			Assert.True(buttonsHidden);
 
-			Player.Wait(4f);
+			Player.Wait(2f);
+			Player.Down(960f, 540f);
+			Player.Wait(1f);
+			Player.Up();
+			Player.Wait(2f);
 			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
 			string screen = Player.Describe();
 			Assert.Contains("ButtonReturnToWorldSelect (pressable)", screen);

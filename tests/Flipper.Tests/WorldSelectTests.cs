@@ -54,8 +54,7 @@ namespace Flipper.Tests
 			GameScene.Start();
 			GameScene.Click("nextWorldArrow");
 			Player.Wait(1f);
-			GameScene.Click("buttonContinueWithTrailers");
-			Player.Wait(10f);
+			GameScene.EnterWorld();
 
 			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
 			string screen = Screen;
