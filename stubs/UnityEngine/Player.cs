@@ -17,7 +17,7 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		private const string Usage = "commands: wait S | tap X Y | drag X1 Y1 X2 Y2 | down X Y | up | scroll D | key NAME | click NAME | screen | quit";
+		private const string Usage = "commands: wait S | tap X Y | drag X1 Y1 X2 Y2 [BUTTON] | down X Y | up | scroll D | key NAME | click NAME | screen | quit";
 		/// <summary>The UI click to deliver in the next frame.</summary>
 		private static Action click;
 
@@ -67,18 +67,21 @@ namespace UnityEngine
 
 		#region Device
 		/// <summary>Presses the pointer at x, y for one frame.</summary>
-		public static void Down(float x, float y)
+		public static void Down(float x, float y, int button = 0)
 		{
 			Input.mouse = new Vector3(x, y, 0f);
-			Input.buttons[0] = Input.buttonsDown[0] = true;
+			Input.buttons[button] = Input.buttonsDown[button] = true;
 			Frame();
 		}
 
 		/// <summary>Releases the pointer where it is, for one frame.</summary>
 		public static void Up()
 		{
-			Input.buttons[0] = false;
-			Input.buttonsUp[0] = true;
+			for (int button = 0; button < Input.buttons.Length; ++button)
+			{
+				Input.buttonsUp[button] = Input.buttons[button];
+				Input.buttons[button] = false;
+			}
 			Frame();
 		}
 
@@ -89,10 +92,11 @@ namespace UnityEngine
 			Up();
 		}
 
-		/// <summary>Down at the first point, ten frames moving to the second, up there.</summary>
-		public static void Drag(float x1, float y1, float x2, float y2)
+		/// <summary>Down at the first point, ten frames moving to the second, up there; button 2 (the middle one)
+		/// pans the camera.</summary>
+		public static void Drag(float x1, float y1, float x2, float y2, int button = 0)
 		{
-			Down(x1, y1);
+			Down(x1, y1, button);
 			for (int i = 1; i <= 10; ++i)
 			{
 				Input.mouse = Vector3.Lerp(new Vector3(x1, y1, 0f), new Vector3(x2, y2, 0f), i / 10f);
@@ -223,7 +227,8 @@ namespace UnityEngine
 					Tap(numbers[0], numbers[1]);
 					break;
 				case ("drag", 4, true):
-					Drag(numbers[0], numbers[1], numbers[2], numbers[3]);
+				case ("drag", 5, true) when numbers[4] >= 0 && numbers[4] <= 2:
+					Drag(numbers[0], numbers[1], numbers[2], numbers[3], numbers.Length > 4 ? (int)numbers[4] : 0);
 					break;
 				case ("down", 2, true):
 					Down(numbers[0], numbers[1]);
