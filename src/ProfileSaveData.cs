@@ -155,6 +155,8 @@ namespace Briteto
 			}
 
 			CurrentCoinAmount += best.Coins - ((null == old) ? 0 : old.Coins);
+			// Each badge (finished, all coins, par) earned for the first time adds its bonus coins.
+			CurrentCoinAmount += FlipperManager.BADGE_COMPLETION_COIN_BONUS * (best.GetNumberOfBadges() - ((null == old) ? 0 : old.GetNumberOfBadges()));
 			GetWorld(theme, true).SetLevel(best);
 			isDirty = true;
 		}

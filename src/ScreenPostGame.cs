@@ -54,8 +54,9 @@ namespace Briteto
 			UI ui = UI.Instance;
 			bool hasRecord = null != oldData && oldData.LevelFinished;
 
-			// The save credits the coins beyond the best kept for this level. The display is shown
-			// now, before the save, so it starts from the wallet without them and counts them on.
+			// The save credits the coins beyond the best kept for this level and the bonus of each
+			// new badge (counted below). The display is shown now, before the save, so it starts
+			// from the wallet without them and counts them on.
 			int creditedCoins = Mathf.Max(0, newData.Coins - (null == oldData ? 0 : oldData.Coins));
 			ui.ShowCoinDisplay(false);
 
@@ -74,6 +75,10 @@ namespace Briteto
 			{
 				badges[i].enabled = earnedBefore[i];
 				newMarkers[i].SetActive(false);
+				if (earned[i] && !earnedBefore[i])
+				{
+					creditedCoins += FlipperManager.BADGE_COMPLETION_COIN_BONUS;
+				}
 			}
 
 			SetButtonsActive(false, false);

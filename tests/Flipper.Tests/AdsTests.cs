@@ -20,6 +20,8 @@ namespace Flipper.Tests
 			{
 				SaveGameManager.Active.SaveLevelData(FlipperLevelManager.LevelTheme.World_01, level, new LevelSaveData(level, true, false, false, 5, 0, 0));
 			}
+			// Spends the badge bonus, which would start the customisation tutorial in a level.
+			SaveGameManager.Active.CurrentCoinAmount = 0;
 			GameScene.Click("nextWorldArrow");
 			Player.Wait(3f);
 			GameScene.EnterWorld();

@@ -20,6 +20,8 @@ namespace Flipper.Tests
 			{
 				SaveGameManager.Active.SaveLevelData(World, n, new LevelSaveData(n, true, true, true, 1, 0, 0), n % 5 == 0);
 			}
+			// Spends the badge bonus, which would start the customisation tutorial in a level.
+			SaveGameManager.Active.CurrentCoinAmount = 0;
 			GameScene.Click("nextWorldArrow");
 			Player.Wait(2f);
 			GameScene.EnterWorld();

@@ -35,12 +35,14 @@ namespace Flipper.Tests
 		{
 			GameScene.PlayLevel(1, 3);
 			Finish(7);
+			// Two coins and the bonus of three new badges.
+			int credited = 2 + 3 * FlipperManager.BADGE_COMPLETION_COIN_BONUS;
 			string first = Screen;
 			Assert.Contains("FlipsText: \"1\"", first);
 			Assert.Contains("BestFlipsText: \"-\"", first);
 			Assert.Contains("CoinsText: \"2/2\"", first);
-			Assert.Contains("CoinText: \"2\"", first);
-			Assert.Equal(2, SaveGameManager.Active.CurrentCoinAmount);
+			Assert.Contains("CoinText: \"" + credited + "\"", first);
+			Assert.Equal(credited, SaveGameManager.Active.CurrentCoinAmount);
 
 			GameScene.Click("ButtonRetry");
 			Player.Wait(6f);
@@ -50,11 +52,11 @@ namespace Flipper.Tests
 			Assert.Contains("FlipsText: \"3\"", second);
 			Assert.Contains("BestFlipsText: \"1\"", second);
 			Assert.Contains("BestCoinsText: \"2\"", second);
-			Assert.Contains("CoinText: \"2\"", second);
-			Assert.Equal(2, SaveGameManager.Active.CurrentCoinAmount);
+			Assert.Contains("CoinText: \"" + credited + "\"", second);
+			Assert.Equal(credited, SaveGameManager.Active.CurrentCoinAmount);
 
 			GameScene.Start(keepSave: true);
-			Assert.Equal(2, SaveGameManager.Active.CurrentCoinAmount);
+			Assert.Equal(credited, SaveGameManager.Active.CurrentCoinAmount);
 			LevelSaveData saved = SaveGameManager.Active.GetLevelData(World, 3);
 			Assert.True(saved.LevelFinished && saved.FlipParBeaten && saved.AllCoinsCollected);
 			Assert.Equal(1, saved.Flips);

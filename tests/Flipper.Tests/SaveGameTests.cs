@@ -28,7 +28,7 @@ namespace Flipper.Tests
 			Assert.True(best.LevelFinished && best.FlipParBeaten && best.AllCoinsCollected);
 			Assert.Equal(3, best.Flips);
 			Assert.Equal(4, best.Coins);
-			Assert.Equal(4, SaveGameManager.Active.CurrentCoinAmount);
+			Assert.Equal(4 + 3 * FlipperManager.BADGE_COMPLETION_COIN_BONUS, SaveGameManager.Active.CurrentCoinAmount);
 
 			Finish(2, false, false, 9, 1);
 			Player.Frame();
@@ -38,8 +38,8 @@ namespace Flipper.Tests
 			Assert.True(kept.FlipParBeaten && kept.AllCoinsCollected);
 			Assert.Equal(3, kept.Flips);
 			Assert.Equal(4, kept.Coins);
-			// No coin is credited twice.
-			Assert.Equal(4, SaveGameManager.Active.CurrentCoinAmount);
+			// No coin or badge bonus is credited twice.
+			Assert.Equal(4 + 3 * FlipperManager.BADGE_COMPLETION_COIN_BONUS, SaveGameManager.Active.CurrentCoinAmount);
 		}
 	}
 }
