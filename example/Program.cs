@@ -150,7 +150,12 @@ namespace Briteto
 
 			// Drifting clouds in World_01 and passing cars in World_03.
 			AddLayer(manager.worldData[1].ParalaxGroup.transform, "Cloud", new Vector3(40f, 14f, 0f), "Materials/Background/BackgroundLayer", true).AddComponent<Clouds>();
-			AddLayer(manager.worldData[3].ParalaxGroup2.transform, "Car", Vector3.zero, "Materials/Background/BackgroundLayer", true).AddComponent<World3Car>();
+			// The road is drawn at a tenth of the scale of the car's path (x -120..90, y 30..70), so the cars pass in view.
+			GameObject road = new GameObject("Road");
+			road.transform.SetParent(manager.worldData[3].ParalaxGroup2.transform, false);
+			road.transform.localPosition = new Vector3(0f, 3f, 0f);
+			road.transform.localScale = 0.1f * Vector3.one;
+			AddLayer(road.transform, "Car", Vector3.zero, "Materials/Background/BackgroundLayer", true).AddComponent<World3Car>();
 
 			// Shown in World_02, following the fox's hips just in front of it.
 			manager.World02_FoxGlow = AddLayer(root.transform, "World02_FoxGlow", Vector3.zero, "Materials/Background/BackgroundLayer", false);
