@@ -17,7 +17,7 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		private const string Usage = "commands: wait S | tap X Y | drag X1 Y1 X2 Y2 [BUTTON] | down X Y | up | scroll D | key NAME | click NAME | screen | quit";
+		private const string Usage = "commands: wait S | tap X Y | drag X1 Y1 X2 Y2 [BUTTON] | down X Y | up | scroll D | key NAME [S] | axis NAME V | click NAME | screen | quit";
 		/// <summary>The UI click to deliver in the next frame.</summary>
 		private static Action click;
 
@@ -112,15 +112,16 @@ namespace UnityEngine
 			Frame();
 		}
 
-		/// <summary>Presses the key (a KeyCode name) for one frame and releases it the next; false if there is no
-		/// such key.</summary>
-		public static bool Key(string keyCodeName)
+		/// <summary>Presses the key (a KeyCode name) for one frame, holds it holdSeconds more and releases it the next
+		/// frame; false if there is no such key.</summary>
+		public static bool Key(string keyCodeName, float holdSeconds = 0f)
 		{
 			if (!Enum.TryParse(keyCodeName, true, out KeyCode key))
 				return false;
 			Input.keys.Add(key);
 			Input.keysDown.Add(key);
 			Frame();
+			Wait(holdSeconds);
 			Input.keys.Remove(key);
 			Input.keysUp.Add(key);
 			Frame();
@@ -158,6 +159,7 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Sets a controller axis (a stick or trigger of the input settings) until it is set again.</summary>
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
 		public static void SetJoystickNames(params string[] names) { Input.joystickNames = names; }
@@ -240,6 +242,10 @@ namespace UnityEngine
 					Scroll(numbers[0]);
 					break;
 				case ("key", 1, _) when Key(words[1]):
+				case ("key", 2, false) when float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float hold) && Key(words[1], hold):
+					break;
+				case ("axis", 2, false) when float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value):
+					SetAxis(words[1], value);
 					break;
 				case ("click", _, _) when words.Length > 1:
 					Click(string.Join(" ", words.Skip(1)));
