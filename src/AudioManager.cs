@@ -19,12 +19,6 @@ namespace Briteto
 		#region Fields
 		public static AudioManager Instance { get; private set; }
 
-		/// <summary>
-		/// The mixer the groups belong to. The engine stand-in has no mixer, so the manager applies
-		/// the effects volume to the sources itself (SetSFXVolume).
-		/// </summary>
-		public string MixerName { get; private set; }
-
 		private readonly Dictionary<string, Dictionary<string, AudioClip>> clipGroups = new Dictionary<string, Dictionary<string, AudioClip>>();
 		private readonly Stack<AudioSource> freeSources = new Stack<AudioSource>();
 		private readonly Dictionary<AudioSource, string> sourceGroups = new Dictionary<AudioSource, string>();
@@ -62,9 +56,12 @@ namespace Briteto
 			}
 		}
 
+		/// <summary>
+		/// The engine stand-in has no mixer, so the manager applies the effects volume to the
+		/// sources itself (SetSFXVolume).
+		/// </summary>
 		public void LoadAudioMixer(string mixerName)
 		{
-			MixerName = mixerName;
 		}
 
 		/// <summary>

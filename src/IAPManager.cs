@@ -12,11 +12,6 @@ namespace Briteto
 	{
 		public static IAPManager Instance { get; private set; }
 
-		/// <summary>
-		/// The store is connected.
-		/// </summary>
-		public bool Initialised { get; private set; }
-
 		private void Awake()
 		{
 			Instance = this;
@@ -29,7 +24,6 @@ namespace Briteto
 		{
 			AppStore.Initialise(productIds, (success) =>
 			{
-				Initialised = success;
 				if (success)
 				{
 					onInitialised();

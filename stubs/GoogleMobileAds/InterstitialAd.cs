@@ -1,6 +1,6 @@
 // Stand-in of the Google Mobile Ads (AdMob) Unity plugin: an interstitial ad. There is no ad network here: an
 // interstitial loads at once, and showing it plays a blank ad that opens and closes at once (OnAdOpening, then
-// OnAdClosed). The blank ad offers nothing to buy, so its in-app purchase handler is kept but never called.
+// OnAdClosed). The blank ad offers nothing to buy, so its in-app purchase handler is never called.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -8,7 +8,6 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		private bool loaded;
-		private IInAppPurchaseHandler inAppPurchaseHandler;
 
 		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
@@ -41,7 +40,6 @@ namespace GoogleMobileAds.Api
 
 		public void SetInAppPurchaseHandler(IInAppPurchaseHandler handler)
 		{
-			inAppPurchaseHandler = handler;
 		}
 	}
 }

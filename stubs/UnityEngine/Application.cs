@@ -30,5 +30,5 @@ namespace UnityEngine
 	}
 
 	/// <summary>The languages the game asks about (Unity's values).</summary>
-	public enum SystemLanguage { English = 10, Unknown = 42 }
+	public enum SystemLanguage { English = 10 }
 }

@@ -22,10 +22,6 @@ namespace UnityEngine
 		public static Color LerpUnclamped(Color a, Color b, float t) =>
 			new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-		/// <summary>Exact equality of the four components.</summary>
-		public static bool operator ==(Color lhs, Color rhs) => lhs.Equals(rhs);
-		public static bool operator !=(Color lhs, Color rhs) => !lhs.Equals(rhs);
-
 		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
 		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 

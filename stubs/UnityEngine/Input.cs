@@ -1,6 +1,6 @@
 // Stand-in of the Unity runtime: UnityEngine.Input. It reads the state the device (Player) sets for the frame:
-// the mouse pointer, its buttons and wheel, keys, touches (none unless a test sets them), joystick names and
-// axes (0 unless a test sets them). "Down" and "Up" hold for the one frame in which the change happened.
+// the mouse pointer, its buttons and wheel, keys, touches (none unless a test sets them) and axes (0 unless
+// the device sets them); no joystick is named. "Down" and "Up" hold for the one frame in which the change happened.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Touch[] touchList = new Touch[0];
-		internal static string[] joystickNames = new string[0];
 
 		public static Vector3 mousePosition => mouse;
 		public static Vector2 mouseScrollDelta => scroll;
@@ -28,7 +27,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
-		public static string[] GetJoystickNames() => (string[])joystickNames.Clone();
+		/// <summary>No controller is connected.</summary>
+		public static string[] GetJoystickNames() => new string[0];
 
 		/// <summary>Ends the frame's one-frame states: presses, releases and the wheel.</summary>
 		internal static void EndFrame()
@@ -48,7 +48,6 @@ namespace UnityEngine
 			keys.Clear();
 			axes.Clear();
 			touchList = new Touch[0];
-			joystickNames = new string[0];
 		}
 	}
 
@@ -69,8 +68,6 @@ namespace UnityEngine
 		Escape = 27,
 		M = 109,
 		P = 112,
-		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
 		Home = 278,

@@ -8,13 +8,6 @@ namespace UnityEngine
 	{
 		private static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "UIOverlay", "3DUI" };
 
-		private int m_Mask;
-
-		public int value { get => m_Mask; set => m_Mask = value; }
-
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
-		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
 		/// <summary>The layer number of the name, or -1 when no layer has it.</summary>
 		public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(Names, layerName);
 

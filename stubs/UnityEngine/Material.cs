@@ -44,7 +44,6 @@ namespace UnityEngine
 		public bool HasProperty(string name) => m_Properties.FindIndex(p => p.name == name) >= 0;
 
 		public void SetFloat(string name, float value) { SetVector(name, new Vector4(value, 0f, 0f, 0f)); }
-		public float GetFloat(string name) => GetVector(name).x;
 		public void SetColor(string name, Color value) { SetVector(name, value); }
 		public Color GetColor(string name) => GetVector(name);
 

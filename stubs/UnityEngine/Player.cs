@@ -162,7 +162,6 @@ namespace UnityEngine
 		/// <summary>Sets a controller axis (a stick or trigger of the input settings) until it is set again.</summary>
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
-		public static void SetJoystickNames(params string[] names) { Input.joystickNames = names; }
 		#endregion
 
 		/// <summary>What the screen shows: the active texts and buttons (pressable or not), then the objects with an

@@ -2,7 +2,7 @@
 // and rotation are the transform's.
 namespace UnityEngine
 {
-	public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+	public enum RigidbodyInterpolation { None = 0, Interpolate = 1 }
 
 	public class Rigidbody : Component
 	{

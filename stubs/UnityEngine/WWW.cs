@@ -23,11 +23,8 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			request = Task.Run(() => Get(url));
 		}
-
-		public string url { get; }
 
 		public bool isDone => request.IsCompleted || request.Wait(FRAME_MILLISECONDS);
 

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class GridLayoutGroup : UIBehaviour
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
+		public enum Axis { Horizontal = 0 }
 
 		[SerializeField] private Vector2 m_CellSize = new Vector2(100f, 100f);
 		[SerializeField] private Vector2 m_Spacing = Vector2.zero;

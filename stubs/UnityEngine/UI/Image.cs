@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
 	public class Image : Graphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+		public enum Type { Simple = 0, Filled = 3 }
 
 		[SerializeField] private Sprite m_Sprite;
 		[SerializeField] private Type m_Type = Type.Simple;
