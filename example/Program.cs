@@ -19,9 +19,9 @@ namespace Briteto
 		}
 
 		/// <summary>
-		/// The main scene. Every root is built inactive and woken once its inspector fields are
-		/// set, as a loaded scene is; FlipperManager wakes first, so its managers and save profile
-		/// exist when the UI builds its screens.
+		/// The main scene. Every root with scripts is built inactive and woken once its inspector
+		/// fields are set, as a loaded scene is; FlipperManager wakes first, so its managers and
+		/// save profile exist when the UI builds its screens.
 		/// </summary>
 		public static void BuildScene()
 		{
@@ -53,13 +53,10 @@ namespace Briteto
 			manager.MoveMarker = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/MoveMarker"));
 			manager.smoothCamera = smoothCamera;
 			manager.UiCamera = uiCamera;
-			manager.cannonParticles = new ParticleSystem[] { NewRoot("CannonParticles").AddComponent<ParticleSystem>() };
-			manager.cannonParticles[0].gameObject.SetActive(true);
-			manager.levelSelectCameraLocator = NewRoot("LevelSelectCameraLocator").transform;
-			manager.worldSelectCameraLocator = NewRoot("WorldSelectCameraLocator").transform;
+			manager.cannonParticles = new ParticleSystem[] { new GameObject("CannonParticles").AddComponent<ParticleSystem>() };
+			manager.levelSelectCameraLocator = new GameObject("LevelSelectCameraLocator").transform;
+			manager.worldSelectCameraLocator = new GameObject("WorldSelectCameraLocator").transform;
 			manager.levelSelectCameraLocator.position = manager.worldSelectCameraLocator.position = new Vector3(10f, 4f, 0f);
-			manager.levelSelectCameraLocator.gameObject.SetActive(true);
-			manager.worldSelectCameraLocator.gameObject.SetActive(true);
 			manager.worldCharacterPrefabs = new GameObject[(int)FlipperLevelManager.LevelTheme.WorldCount];
 			for (int i = 0; i < manager.worldCharacterPrefabs.Length; i++)
 			{
@@ -95,9 +92,8 @@ namespace Briteto
 		private static GameObject BuildCanvas()
 		{
 			GameObject root = NewRoot("UICanvas");
-			GameObject uiObject = new GameObject("UI", typeof(RectTransform));
-			uiObject.transform.SetParent(root.transform, false);
-			uiObject.AddComponent<CanvasScaler>().scaleFactor = 1f;
+			GameObject uiObject = UIBuilder.AddObject(root.transform, "UI", Vector2.zero);
+			uiObject.AddComponent<CanvasScaler>();
 			UI ui = uiObject.AddComponent<UI>();
 			ui.Menu = UIBuilder.AddObject(uiObject.transform, "Menu", Vector2.zero);
 
@@ -106,10 +102,7 @@ namespace Briteto
 			foxWipe.transform.localScale = 12f * Vector3.one;
 			ui.FoxWipe = foxWipe.gameObject;
 
-			GameObject overlay = new GameObject("CanvasOverlay", typeof(RectTransform));
-			overlay.transform.SetParent(root.transform, false);
-			overlay.AddComponent<CanvasScaler>().scaleFactor = 1f;
-			ui.canvasOverlay = overlay.transform;
+			ui.canvasOverlay = UIBuilder.AddObject(root.transform, "CanvasOverlay", Vector2.zero).transform;
 			return root;
 		}
 

@@ -14,19 +14,11 @@ namespace Briteto
 		[SerializeField] private bool loop;
 
 		/// <summary>
-		/// A looped chain ends where it starts: setting it moves the last point onto the first.
+		/// A looped chain ends where it starts.
 		/// </summary>
 		public bool Loop
 		{
 			get { return loop; }
-			set
-			{
-				loop = value;
-				if (value)
-				{
-					points[points.Length - 1] = points[0];
-				}
-			}
 		}
 
 		public Vector3 GetPoint(float t)

@@ -140,7 +140,7 @@ namespace Briteto
 			{
 				complete = () => onComplete(target);
 			}
-			return host.StartCoroutine(TransitionManager.Transition(setValue, values, duration, CURVES[(int)transitionType], 1, delayInSeconds, complete));
+			return TransitionManager.StartTransition(host, setValue, values, duration, CURVES[(int)transitionType], 1, delayInSeconds, complete);
 		}
 	}
 }

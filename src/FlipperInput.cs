@@ -1,5 +1,6 @@
 namespace Briteto
 {
+	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
 
@@ -80,38 +81,17 @@ namespace Briteto
 
 		public static bool GetButton(string actionName)
 		{
-			foreach (KeyCode key in Buttons[actionName])
-			{
-				if (Input.GetKey(key))
-				{
-					return true;
-				}
-			}
-			return false;
+			return AnyKey(actionName, Input.GetKey);
 		}
 
 		public static bool GetButtonDown(string actionName)
 		{
-			foreach (KeyCode key in Buttons[actionName])
-			{
-				if (Input.GetKeyDown(key))
-				{
-					return true;
-				}
-			}
-			return false;
+			return AnyKey(actionName, Input.GetKeyDown);
 		}
 
 		public static bool GetButtonUp(string actionName)
 		{
-			foreach (KeyCode key in Buttons[actionName])
-			{
-				if (Input.GetKeyUp(key))
-				{
-					return true;
-				}
-			}
-			return false;
+			return AnyKey(actionName, Input.GetKeyUp);
 		}
 
 		/// <summary>
@@ -129,6 +109,23 @@ namespace Briteto
 			foreach (string axis in ControllerAxes)
 			{
 				if (Mathf.Abs(Input.GetAxis(axis)) > CONTROLLER_AXIS_THRESHOLD)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		#endregion
+
+		#region Private methods
+		/// <summary>
+		/// Whether any key of the button action passes the given key test.
+		/// </summary>
+		private static bool AnyKey(string actionName, Func<KeyCode, bool> keyTest)
+		{
+			foreach (KeyCode key in Buttons[actionName])
+			{
+				if (keyTest(key))
 				{
 					return true;
 				}

@@ -34,11 +34,6 @@ namespace Briteto
 		public int Coins { get; set; }
 
 		/// <summary>
-		/// The seventh constructor value; every caller passes 0 and nothing reads it.
-		/// </summary>
-		public int Extra { get; set; }
-
-		/// <summary>
 		/// A party item box was awarded on this level (kept in saved records only).
 		/// </summary>
 		public bool ItemUnlocked { get; set; }
@@ -52,6 +47,9 @@ namespace Briteto
 		{
 		}
 
+		/// <summary>
+		/// The seventh value (every caller passes 0) is not kept: nothing reads it.
+		/// </summary>
 		public LevelSaveData(int level, bool levelFinished, bool flipParBeaten, bool allCoinsCollected, int flips, int coins, int extra = 0)
 		{
 			Level = level;
@@ -60,7 +58,6 @@ namespace Briteto
 			AllCoinsCollected = allCoinsCollected;
 			Flips = flips;
 			Coins = coins;
-			Extra = extra;
 		}
 		#endregion
 

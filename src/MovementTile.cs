@@ -1,6 +1,5 @@
 namespace Briteto
 {
-	using System.Collections;
 	using UnityEngine;
 
 	/// <summary>
@@ -40,7 +39,8 @@ namespace Briteto
 			UI.Instance.ScreenHUD.UpdateFlipUntilPar(Level.ParFlips - Level.CurrentFlips);
 
 			IsMoving = true;
-			return StartCoroutine(Slide(Level.LevelArrayToWorldPosition(target)));
+			return FlipperEffectManager.MoveTo(this, gameObject, Level.LevelArrayToWorldPosition(target), MOVE_TIME,
+				FlipperEffectManager.TransformData.TransitionType.Linear, tile => { IsMoving = false; });
 		}
 		#endregion
 
@@ -66,18 +66,6 @@ namespace Briteto
 				default:
 					return false;
 			}
-		}
-
-		private IEnumerator Slide(Vector3 destination)
-		{
-			Vector3 start = transform.localPosition;
-			for (float time = 0f; time < MOVE_TIME; time += Time.deltaTime)
-			{
-				transform.localPosition = Vector3.Lerp(start, destination, time / MOVE_TIME);
-				yield return null;
-			}
-			transform.localPosition = destination;
-			IsMoving = false;
 		}
 		#endregion
 	}

@@ -141,7 +141,7 @@ namespace Briteto
 		public void SaveLevelData(FlipperLevelManager.LevelTheme theme, int levelNumber, LevelSaveData data, bool itemUnlocked = false)
 		{
 			LevelSaveData old = GetLevelData(theme, levelNumber);
-			LevelSaveData best = new LevelSaveData(levelNumber, data.LevelFinished, data.FlipParBeaten, data.AllCoinsCollected, data.LevelFinished ? data.Flips : NO_FLIPS_RECORDED, data.Coins, data.Extra);
+			LevelSaveData best = new LevelSaveData(levelNumber, data.LevelFinished, data.FlipParBeaten, data.AllCoinsCollected, data.LevelFinished ? data.Flips : NO_FLIPS_RECORDED, data.Coins);
 			best.ItemUnlocked = itemUnlocked;
 
 			if (null != old)
@@ -168,7 +168,7 @@ namespace Briteto
 		public bool DoesLevelRequireAdvertisementUnlock(FlipperLevelManager.LevelTheme theme, int levelNumber)
 		{
 			WorldSaveData world = GetWorld(theme, false);
-			return levelNumber <= GetLevelCount(theme)
+			return levelNumber <= FlipperManager.Instance.CalculateNumberOfLevels(theme)
 				&& null == GetLevelData(theme, levelNumber)
 				&& !(null != world && world.worldUnlocked)
 				&& !ScreenLevelSelect.IsLevelIndexBelowThresholdForAds(theme, levelNumber - 1);
@@ -190,7 +190,7 @@ namespace Briteto
 		/// </summary>
 		public bool[] GetPartyItemsUnlocked(FlipperLevelManager.LevelTheme theme)
 		{
-			bool[] unlocked = new bool[GetLevelCount(theme) / LEVELS_PER_PARTY_ITEM];
+			bool[] unlocked = new bool[FlipperManager.Instance.CalculateNumberOfLevels(theme) / LEVELS_PER_PARTY_ITEM];
 			for (int i = 0; i < unlocked.Length; i++)
 			{
 				LevelSaveData level = GetLevelData(theme, (i + 1) * LEVELS_PER_PARTY_ITEM);
@@ -228,11 +228,6 @@ namespace Briteto
 				WorldSaveData.Add(new WorldSaveData());
 			}
 			return (index < WorldSaveData.Count) ? WorldSaveData[index] : null;
-		}
-
-		private static int GetLevelCount(FlipperLevelManager.LevelTheme theme)
-		{
-			return (FlipperLevelManager.LevelTheme.World_00 == theme) ? FlipperManager.TUTORIAL_WORLD_LEVEL_COUNT : FlipperManager.WORLD_LEVEL_COUNT;
 		}
 		#endregion
 	}

@@ -54,10 +54,10 @@ namespace Briteto
 			UI ui = UI.Instance;
 			bool hasRecord = null != oldData && oldData.LevelFinished;
 
-			// The save credits the coins beyond the best kept for this level and the bonus of each
-			// new badge (counted below). The display is shown now, before the save, so it starts
-			// from the wallet without them and counts them on.
-			int creditedCoins = Mathf.Max(0, newData.Coins - (null == oldData ? 0 : oldData.Coins));
+			// The display is shown now, before the save, so it starts from the wallet without what
+			// the save credits (the coins beyond the level's best and each new badge's bonus) and
+			// counts that on below.
+			int walletBeforeSave = SaveGameManager.Active.CurrentCoinAmount;
 			ui.ShowCoinDisplay(false);
 
 			LevelNumberText.text = flipperManager.LevelNumber.ToString();
@@ -75,10 +75,6 @@ namespace Briteto
 			{
 				badges[i].enabled = earnedBefore[i];
 				newMarkers[i].SetActive(false);
-				if (earned[i] && !earnedBefore[i])
-				{
-					creditedCoins += FlipperManager.BADGE_COMPLETION_COIN_BONUS;
-				}
 			}
 
 			SetButtonsActive(false, false);
@@ -97,6 +93,7 @@ namespace Briteto
 				}
 			}
 
+			int creditedCoins = SaveGameManager.Active.CurrentCoinAmount - walletBeforeSave;
 			if (creditedCoins > 0)
 			{
 				yield return new WaitForSeconds(delayBetweenResults);

@@ -14,8 +14,7 @@ namespace Briteto
 		private float skipTime;
 		private float holdTimer;
 		private Action onSkip;
-		private Image fillImage;
-		private RectTransform myRectTransform;
+		private ProgressCircle fill;
 
 		public static SkipFingerDisplay Create(Transform parent, float skipTime, Action onSkip)
 		{
@@ -25,10 +24,10 @@ namespace Briteto
 			SkipFingerDisplay display = displayObject.AddComponent<SkipFingerDisplay>();
 			display.skipTime = skipTime;
 			display.onSkip = onSkip;
-			display.myRectTransform = (RectTransform)displayObject.transform;
-			display.fillImage = displayObject.AddComponent<Image>();
-			display.fillImage.type = Image.Type.Filled;
-			display.fillImage.enabled = false;
+			display.fill = displayObject.AddComponent<ProgressCircle>();
+			display.fill.fillImage = displayObject.AddComponent<Image>();
+			display.fill.fillImage.type = Image.Type.Filled;
+			display.fill.SetProgress(0f);
 			return display;
 		}
 
@@ -39,11 +38,8 @@ namespace Briteto
 			holdTimer = held ? holdTimer + Time.deltaTime : 0f;
 
 			// The fill sits under the finger.
-			Vector2 pointerViewportPosition = new Vector2(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height);
-			myRectTransform.anchorMin = pointerViewportPosition;
-			myRectTransform.anchorMax = pointerViewportPosition;
-			fillImage.enabled = held;
-			fillImage.fillAmount = holdTimer / skipTime;
+			fill.SetPosition(new Vector2(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height));
+			fill.SetProgress(holdTimer / skipTime);
 
 			if (holdTimer >= skipTime)
 			{

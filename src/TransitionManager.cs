@@ -10,7 +10,7 @@ namespace Briteto
 	/// </summary>
 	public class TransitionManager : MonoBehaviour
 	{
-		public static TransitionManager Instance { get; set; }
+		public static TransitionManager Instance { get; private set; }
 
 		private void Awake()
 		{
@@ -31,9 +31,9 @@ namespace Briteto
 		/// <summary>
 		/// The same, run on host: it stops with the host's coroutines.
 		/// </summary>
-		public static Coroutine StartTransition(MonoBehaviour host, Action<object> setValue, object[] values, float duration, Func<float, float> curve, int repeatCount)
+		public static Coroutine StartTransition(MonoBehaviour host, Action<object> setValue, object[] values, float duration, Func<float, float> curve, int repeatCount, float delay = 0.0f, Action onComplete = null)
 		{
-			return host.StartCoroutine(Transition(setValue, values, duration, curve, repeatCount, 0.0f, null));
+			return host.StartCoroutine(Transition(setValue, values, duration, curve, repeatCount, delay, onComplete));
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace Briteto
 			Instance.StopCoroutine(transition);
 		}
 
-		internal static IEnumerator Transition(Action<object> setValue, object[] values, float duration, Func<float, float> curve, int repeatCount, float delay, Action onComplete)
+		private static IEnumerator Transition(Action<object> setValue, object[] values, float duration, Func<float, float> curve, int repeatCount, float delay, Action onComplete)
 		{
 			if (delay > 0.0f)
 			{

@@ -37,7 +37,7 @@ namespace UnityEngine
 		{
 			this.stateName = stateName;
 			stateEnterTime = Time.time;
-			stateStartNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			stateStartNormalizedTime = normalizedTime;
 		}
 
 		/// <summary>Obsolete Unity call that stops playback; it changes nothing here.</summary>

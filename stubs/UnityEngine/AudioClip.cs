@@ -5,8 +5,5 @@ namespace UnityEngine
 	{
 		/// <summary>An empty clip, as the resource loader makes for a blank placeholder.</summary>
 		internal AudioClip() { }
-
-		/// <summary>Seconds of sound: none in a placeholder.</summary>
-		public float length => 0f;
 	}
 }

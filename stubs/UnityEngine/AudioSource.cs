@@ -1,6 +1,6 @@
 // Stand-in of the Unity runtime: UnityEngine.AudioSource. Plays nothing: it holds its settings and whether it is
-// playing. A looping source plays until stopped; any other stops at the end of its clip, which for a placeholder
-// clip (zero length) is the end of the frame Play was called in.
+// playing. A looping source plays until stopped; any other stops at the end of its clip, and clips are blank
+// placeholders of no length (AudioClip), so at the end of the frame Play was called in.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -11,7 +11,6 @@ namespace UnityEngine
 		[SerializeField] private bool m_Mute;
 		private bool playing;
 		private int playFrame;
-		private float playTime;
 
 		public AudioClip clip { get => m_Clip; set => m_Clip = value; }
 		public bool loop { get => m_Loop; set => m_Loop = value; }
@@ -19,14 +18,12 @@ namespace UnityEngine
 
 		public bool mute { get => m_Mute; set => m_Mute = value; }
 
-		public bool isPlaying =>
-			playing && (loop || Time.frameCount == playFrame || (clip != null && Time.time - playTime < clip.length));
+		public bool isPlaying => playing && (loop || Time.frameCount == playFrame);
 
 		public void Play()
 		{
 			playing = true;
 			playFrame = Time.frameCount;
-			playTime = Time.time;
 		}
 
 		public void Stop() { playing = false; }

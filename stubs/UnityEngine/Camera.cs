@@ -12,7 +12,6 @@ namespace UnityEngine
 		[SerializeField] private float m_NearClipPlane = 0.3f;
 		[SerializeField] private float m_FarClipPlane = 1000f;
 		[SerializeField] private int m_CullingMask = -1;
-		private float? aspectOverride;
 
 		/// <summary>The first enabled camera tagged "MainCamera" in the scene, or null.</summary>
 		public static Camera main
@@ -33,18 +32,14 @@ namespace UnityEngine
 
 		/// <summary>Vertical field of view in degrees.</summary>
 		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
+		public float nearClipPlane => m_NearClipPlane;
+		public float farClipPlane => m_FarClipPlane;
 
 		/// <summary>The layers it renders, a bit each (all by default).</summary>
 		public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
 
-		/// <summary>Width over height: the screen's unless set.</summary>
-		public float aspect
-		{
-			get => aspectOverride ?? (float)Screen.width / Screen.height;
-			set => aspectOverride = value;
-		}
+		/// <summary>Width over height: the screen's.</summary>
+		public float aspect => (float)Screen.width / Screen.height;
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{

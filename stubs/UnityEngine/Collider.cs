@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		[SerializeField] private bool m_Enabled = true;
-
-		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-
 		/// <summary>Distance along the normalized direction to where the ray enters this collider; false if it
 		/// misses or starts inside.</summary>
 		internal virtual bool Intersect(Vector3 origin, Vector3 direction, out double distance)

@@ -145,24 +145,6 @@ namespace UnityEngine
 					child.gameObject.Collect(found, includeInactive, max);
 			}
 		}
-
-		/// <summary>This object and its children reached through active ones (whatever this one's own flag).</summary>
-		internal void CollectActive(List<GameObject> list)
-		{
-			list.Add(this);
-			foreach (Transform child in m_Transform.children)
-			{
-				if (child.gameObject.m_Active)
-					child.gameObject.CollectActive(list);
-			}
-		}
-
-		internal void CollectAll(List<GameObject> list)
-		{
-			list.Add(this);
-			foreach (Transform child in m_Transform.children)
-				child.gameObject.CollectAll(list);
-		}
 		#endregion
 
 		#region Messages

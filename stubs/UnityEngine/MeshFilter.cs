@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private Mesh m_Mesh;
 
-		public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
 		public Mesh mesh { get => m_Mesh; set => m_Mesh = value; }
 	}
 }

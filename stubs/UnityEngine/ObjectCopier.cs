@@ -4,8 +4,8 @@
 // [NonSerialized]) of strings, primitives, enums, structs, Unity objects, arrays, List<T> and [Serializable]
 // classes (copied by value, with their entries when they are dictionaries; a null one comes out empty, as in
 // Unity). References to objects inside the copied hierarchy point to the copies, others are kept. UnityEvent
-// listeners whose target (or captured variable) is inside the hierarchy are bound to the copy. Fields of other
-// types keep the value their initialiser gives. Once the copy is placed, its active objects wake.
+// listeners whose target is inside the hierarchy are bound to the copy. Fields of other types keep the value
+// their initialiser gives. Once the copy is placed, its active objects wake.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ namespace UnityEngine
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		private static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
 		private static readonly Dictionary<Type, bool> plainTypes = new Dictionary<Type, bool>();
-		private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", AnyInstance);
 
 		/// <summary>A new instance with its field initialisers run (through its parameterless constructor, private
 		/// too), or a blank one when it has no such constructor.</summary>
@@ -185,22 +184,8 @@ namespace UnityEngine
 				unityEvent.CopyCallsTo((UnityEventBase)to, call => Rebind(call, map));
 		}
 
-		/// <summary>The listener bound to the copy of its target, or of the variables it captured, when they are
-		/// inside the copied hierarchy.</summary>
-		private static Delegate Rebind(Delegate call, Dictionary<Object, Object> map)
-		{
-			object target = call.Target;
-			if (target is Object unityObject)
-				return map.TryGetValue(unityObject, out Object copy) ? Delegate.CreateDelegate(call.GetType(), copy, call.Method) : call;
-			if (target == null || !target.GetType().IsDefined(typeof(CompilerGeneratedAttribute)))
-				return call;
-			object closure = memberwiseClone.Invoke(target, null);
-			foreach (FieldInfo field in target.GetType().GetFields(AnyInstance))
-			{
-				if (field.GetValue(target) is Object captured && map.TryGetValue(captured, out Object capturedCopy))
-					field.SetValue(closure, capturedCopy);
-			}
-			return Delegate.CreateDelegate(call.GetType(), closure, call.Method);
-		}
+		/// <summary>The listener bound to the copy of its target when that is inside the copied hierarchy.</summary>
+		private static Delegate Rebind(Delegate call, Dictionary<Object, Object> map) =>
+			call.Target is Object target && map.TryGetValue(target, out Object copy) ? Delegate.CreateDelegate(call.GetType(), copy, call.Method) : call;
 	}
 }

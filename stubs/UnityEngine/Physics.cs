@@ -1,5 +1,5 @@
-// Stand-in of the Unity runtime: UnityEngine.Physics. No simulation: raycasts test the enabled colliders of the
-// active scene objects and report the nearest hit.
+// Stand-in of the Unity runtime: UnityEngine.Physics. No simulation: raycasts test the colliders of the active
+// scene objects and report the nearest hit.
 using System;
 
 namespace UnityEngine
@@ -20,7 +20,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
-				if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+				if ((layerMask & (1 << collider.gameObject.layer)) == 0)
 					continue;
 				if (collider.Intersect(origin, dir, out double distance) && distance <= best)
 				{

@@ -16,11 +16,7 @@ namespace UnityEngine
 
 		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
-		public Vector3 eulerAngles
-		{
-			get => ToEuler(this);
-			set => this = Euler(value);
-		}
+		public Vector3 eulerAngles => ToEuler(this);
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{

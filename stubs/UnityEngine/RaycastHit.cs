@@ -13,6 +13,6 @@ namespace UnityEngine
 		}
 
 		public Collider collider => m_Collider;
-		public Vector3 point { get => m_Point; set => m_Point = value; }
+		public Vector3 point => m_Point;
 	}
 }

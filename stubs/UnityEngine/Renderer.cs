@@ -21,15 +21,9 @@ namespace UnityEngine
 		public Material sharedMaterial
 		{
 			get => m_Materials.Length > 0 ? m_Materials[0] : null;
-			set => sharedMaterials = new[] { value };
-		}
-
-		public Material[] sharedMaterials
-		{
-			get => (Material[])m_Materials.Clone();
 			set
 			{
-				m_Materials = (Material[])value.Clone();
+				m_Materials = new[] { value };
 				materialsOwned = false;
 			}
 		}
@@ -57,14 +51,13 @@ namespace UnityEngine
 				}
 				return (Material[])m_Materials.Clone();
 			}
-			set => sharedMaterials = value;
 		}
 
 		/// <summary>The local points that bound what this renderer draws: its mesh's vertices, else its origin.</summary>
 		internal virtual Vector3[] LocalBoundsPoints()
 		{
 			MeshFilter filter = GetComponent<MeshFilter>();
-			Mesh mesh = filter != null ? filter.sharedMesh : null;
+			Mesh mesh = filter != null ? filter.mesh : null;
 			return mesh != null && mesh.vertices.Length > 0 ? mesh.vertices : new[] { Vector3.zero };
 		}
 

@@ -150,22 +150,16 @@ namespace UnityEngine
 			bool now = go.activeInHierarchy;
 			if (go.isPrefab || was == now)
 				return;
-			List<GameObject> objects = new List<GameObject>();
-			go.CollectActive(objects);
-			foreach (GameObject g in objects)
+			List<MonoBehaviour> found = new List<MonoBehaviour>();
+			go.Collect(found, false, int.MaxValue);
+			foreach (MonoBehaviour b in found)
 			{
-				foreach (Component c in g.components.ToArray())
+				if (now)
+					Wake(b);
+				else
 				{
-					if (c is MonoBehaviour b)
-					{
-						if (now)
-							Wake(b);
-						else
-						{
-							Sleep(b);
-							b.StopAllCoroutines();
-						}
-					}
+					Sleep(b);
+					b.StopAllCoroutines();
 				}
 			}
 		}
@@ -196,13 +190,10 @@ namespace UnityEngine
 				Debug.LogError("Can't destroy Transform component of '" + target.name + "'.");
 				return;
 			}
-			List<GameObject> objects = new List<GameObject>();
 			List<Component> parts = new List<Component>();
 			if (target is GameObject go)
-				go.CollectAll(objects);
-			foreach (GameObject g in objects)
-				parts.AddRange(g.components);
-			if (target is Component component)
+				go.Collect(parts, true, int.MaxValue);
+			else if (target is Component component)
 				parts.Add(component);
 			foreach (Component c in parts)
 			{
@@ -222,10 +213,10 @@ namespace UnityEngine
 			else if (target is Component removed)
 				removed.gameObject.components.Remove(removed);
 			target.destroyed = true;
-			foreach (GameObject g in objects)
-				g.destroyed = true;
 			foreach (Component c in parts)
 			{
+				if (c is Transform)
+					c.gameObject.destroyed = true;
 				c.destroyed = true;
 				(c as MonoBehaviour)?.StopAllCoroutines();
 			}

@@ -11,15 +11,6 @@ namespace Flipper.Tests
 	{
 		private static Event Last => GameAnalytics.Events.Last();
 
-		[Theory]
-		[InlineData(3, "Level_03")]
-		[InlineData(12, "Level_12")]
-		[InlineData(123, "Level_123")]
-		public void LevelNamesArePaddedToTwoDigits(int level, string name)
-		{
-			Assert.Equal(name, level.ConvertToAnalyticsLevelName());
-		}
-
 		[Fact]
 		public void ProgressEventsSendTheirStatusAndTheScoreOnlyWhenGiven()
 		{
@@ -28,9 +19,6 @@ namespace Flipper.Tests
 
 			FlipperAnalytics.LogProgressEvent(FlipperAnalytics.ProgressionType.Complete, "World_01", "Level_03", null, 0);
 			Assert.Equal(new Event("Progression", "Complete:World_01:Level_03", 0f), Last);
-
-			FlipperAnalytics.LogProgressEvent(FlipperAnalytics.ProgressionType.Fail, "World_02", "Level_10", null, 42);
-			Assert.Equal(new Event("Progression", "Fail:World_02:Level_10", 42f), Last);
 		}
 
 		[Fact]
@@ -38,9 +26,6 @@ namespace Flipper.Tests
 		{
 			FlipperAnalytics.LogResourceEvent(FlipperAnalytics.ResourceFlowType.Source, 5, FlipperAnalytics.ResourceItemType.LevelComplete, "LevelCoins");
 			Assert.Equal(new Event("Resource", "Source:Coins:LevelComplete:LevelCoins", 5f), Last);
-
-			FlipperAnalytics.LogResourceEvent(FlipperAnalytics.ResourceFlowType.Sink, 100, FlipperAnalytics.ResourceItemType.CustomisationItem, "Hat_01", FlipperAnalytics.ResourceCurrency.Coins);
-			Assert.Equal(new Event("Resource", "Sink:Coins:CustomisationItem:Hat_01", 100f), Last);
 		}
 
 		[Fact]

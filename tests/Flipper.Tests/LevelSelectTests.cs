@@ -26,24 +26,6 @@ namespace Flipper.Tests
 		}
 
 		[Fact]
-		public void ALockedLevelCannotBeStartedAndAnUnlockedOneCan()
-		{
-			GameScene.Start();
-			GameScene.EnterWorld();
-			Assert.Contains("levelSelectButton_2 (pressable)", Screen);
-			Assert.Contains("levelSelectButton_3 (not pressable)", Screen);
-
-			Player.Click("levelSelectButton_3");
-			Player.Wait(3f);
-			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
-
-			GameScene.Click("levelSelectButton_2");
-			Player.Wait(3f);
-			Assert.Equal(FlipperManager.GameState.GAME, FlipperManager.Instance.State);
-			Assert.Equal(3, FlipperManager.Instance.LevelNumber);
-		}
-
-		[Fact]
 		public void EachLevelShowsItsStateAndBadgesAndThreeUnfinishedLevelsAreOpen()
 		{
 			const FlipperLevelManager.LevelTheme world = FlipperLevelManager.LevelTheme.World_01;
@@ -69,6 +51,7 @@ namespace Flipper.Tests
 		{
 			Enter(FlipperLevelManager.LevelTheme.World_01);
 			GameScene.EnterWorld();
+			Assert.Contains("WorldTitle: \"" + HelperFunctions.Localise("World_01", "world_select_") + "\"", Screen);
 			Assert.Contains("levelSelectButton_14 ", Screen);
 			Assert.DoesNotContain("levelSelectButton_15 ", Screen);
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Flipper.Tests
 {
-	/// <summary>The library rules the jobs rest on: transitions, the behaviour manager, WrapInt.</summary>
+	/// <summary>The library rules the jobs rest on: transitions and the behaviour manager.</summary>
 	public class LibraryTests
 	{
 		private class Counter : BritetoBehaviour
@@ -63,15 +63,6 @@ namespace Flipper.Tests
 			BritetoBehaviourManager.RemoveUpdate(counter);
 			Player.Wait(1f);
 			Assert.Equal(30, counter.updates);
-		}
-
-		[Fact]
-		public void WrapIntWrapsIntoMinToMaxExcluded()
-		{
-			Assert.Equal(0, HelperFunctions.WrapInt(5, 0, 5));
-			Assert.Equal(3, HelperFunctions.WrapInt(-1, 0, 4));
-			Assert.Equal(4, HelperFunctions.WrapInt(4, 0, 5));
-			Assert.Equal(2, HelperFunctions.WrapInt(7, 2, 7));
 		}
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 namespace Flipper.Tests
 {
 	/// <summary>The slide-in menu (job 8): its buttons on each screen, the music and sound toggles kept in the
-	/// save, restart, quit, credits, the world's cutscene and restore purchases.</summary>
+	/// save, restart, quit, credits and the world's cutscene (restore purchases: PurchasesTests).</summary>
 	public class MenuTests
 	{
 		private static void ToggleMenu()
@@ -115,16 +115,9 @@ namespace Flipper.Tests
 		}
 
 		[Fact]
-		public void TheCutsceneAndRestorePurchasesButtonsWork()
+		public void TheCutsceneButtonReplaysTheWorldsIntro()
 		{
 			GameScene.Start();
-			ToggleMenu();
-			GameScene.Click("ButtonRestoreTransactions");
-			Player.Wait(1f);
-			Assert.Contains("Heading: \"Restore Purchases\"", Player.Describe());
-			GameScene.Click("ButtonOK");
-			ToggleMenu();
-
 			GameScene.EnterWorld();
 			ToggleMenu();
 			GameScene.Click("ButtonCutscene");

@@ -104,6 +104,19 @@ namespace Flipper.Tests
 			Assert.NotEqual(Vector3.zero, shrink.ScaleItems[0].localScale);
 			Assert.True(particles.PropAnimator.GetBool("animationPlaying"));
 			Assert.True(particles.PropParticles[0].emission.enabled);
+
+			// A touch's action ends after its time-out.
+			Player.Wait(bounce.TimeOutDuration + 1f);
+			Assert.False(bounce.PartyItemParticles.emission.enabled);
+			Assert.False(shrink.ItemAnimation.isPlaying);
+			Assert.False(particles.PropAnimator.GetBool("animationPlaying") || particles.PropParticles[0].emission.enabled);
+
+			// A tap on a party character, and only that, pokes it.
+			PartyCharacter guest = room.PartyCharacters[0];
+			Assert.False(guest.CharacterAnimator.GetBool("poke"));
+			Vector3 guestPoint = Camera.main.WorldToScreenPoint(guest.transform.position + Vector3.up * 1.5f);
+			Player.Tap(guestPoint.x, guestPoint.y);
+			Assert.True(guest.CharacterAnimator.GetBool("poke"));
 		}
 
 		[Fact]

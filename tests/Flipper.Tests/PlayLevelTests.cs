@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Flipper.Tests
 {
-	/// <summary>Playing a level through the device (job 4). World_01 Level_03 is `.ScH.c.E` over `####.###`,
+	/// <summary>Playing a level through the device (job 4; reaching the exit is PostGameTests' path). World_01 Level_03 is `.ScH.c.E` over `####.###`,
 	/// Level_04 `.ScR.c..E` over `####.####` (a right-only tile R at (3,1) before the pit), par 1 each.</summary>
 	public class PlayLevelTests
 	{
@@ -13,30 +13,6 @@ namespace Flipper.Tests
 		private static Vector2 FoxCell => Level.WorldPosToLevelArrayPos(FlipperManager.Instance.PlayerCharacter.CenterPosition);
 
 		private static string Screen => Player.Describe();
-
-		[Fact]
-		public void FlippingTheTileAndWalkingToTheExitFinishesWithTheResults()
-		{
-			GameScene.PlayLevel(1, 4);
-			Assert.Contains("FlipsUntilParText: \"1\"", Screen);
-
-			GameScene.DragCell(3, 1, 1, 0);
-			Player.Wait(0.5f);
-			Assert.Equal(1, Level.CurrentFlips);
-			Assert.Contains("FlipsUntilParText: \"0\"", Screen);
-			Assert.IsType<MovementTile>(Level.GetTile(new Vector2(4, 1)));
-
-			GameScene.TapCell(8, 1);
-			Player.Wait(8f);
-
-			Assert.True(Level.IsLevelFinished);
-			Assert.Equal(2, Level.CollectedCoins);
-			string results = Screen;
-			Assert.Contains("FlipsText: \"1\"", results);
-			Assert.Contains("ParText: \"1\"", results);
-			Assert.Contains("CoinsText: \"2/2\"", results);
-			Assert.Contains("ButtonNextLevel (pressable)", results);
-		}
 
 		[Fact]
 		public void ATapWalksTheFoxToTheTappedCellPickingUpTheCoinOnTheWay()
@@ -73,6 +49,7 @@ namespace Flipper.Tests
 			Player.Drag(from.x, from.y, from.x + 80f, from.y);
 			Player.Wait(0.5f);
 			Assert.Equal(1, Level.CurrentFlips);
+			Assert.Contains("FlipsUntilParText: \"0\"", Screen);
 			Assert.Equal(new Vector2(4, 1), tile.TilePosition);
 			Assert.Equal(new Vector3(8f, 2f, 0f), tile.transform.position);
 		}

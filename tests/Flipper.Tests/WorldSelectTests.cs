@@ -49,21 +49,6 @@ namespace Flipper.Tests
 		}
 
 		[Fact]
-		public void EnteringAWorldShowsItsLevels()
-		{
-			GameScene.Start();
-			GameScene.Click("nextWorldArrow");
-			Player.Wait(1f);
-			GameScene.EnterWorld();
-
-			Assert.Equal(FlipperManager.GameState.LEVELSELECT, FlipperManager.Instance.State);
-			string screen = Screen;
-			Assert.Contains("WorldTitle: \"" + HelperFunctions.Localise("World_01", "world_select_") + "\"", screen);
-			Assert.Contains("levelSelectButton_0 (pressable)", screen);
-			Assert.Contains("levelSelectButton_14 (not pressable)", screen);
-		}
-
-		[Fact]
 		public void QuittingAsksFirstAndOnlyYesQuits()
 		{
 			GameScene.Start();

@@ -12,31 +12,23 @@ namespace Briteto
 			GameObject root = new GameObject("ControllerInputCursor");
 			ControllerInputCursor cursor = root.AddComponent<ControllerInputCursor>();
 
-			GameObject hand = CreateChild("Hand", root.transform);
+			GameObject hand = UIBuilder.AddChild(root.transform, "Hand", Vector3.zero);
 			cursor.ClickerGraphicAnimator = hand.AddComponent<Animator>();
 			cursor.handRenderer = hand.AddComponent<MeshRenderer>();
 			cursor.handRenderer.sharedMaterial = Resources.Load<Material>("Materials/ControllerCursorHand");
 
-			cursor.tileHighlight = CreateChild("TileHighlight", root.transform).transform;
+			cursor.tileHighlight = UIBuilder.AddChild(root.transform, "TileHighlight", Vector3.zero).transform;
 			cursor.tileHighlight.gameObject.AddComponent<MeshRenderer>();
-			cursor.selectedTileHighlight = CreateChild("SelectedTileHighlight", root.transform).transform;
+			cursor.selectedTileHighlight = UIBuilder.AddChild(root.transform, "SelectedTileHighlight", Vector3.zero).transform;
 			cursor.selectedTileHighlight.gameObject.AddComponent<MeshRenderer>();
-			cursor.selectedTileParticles = CreateChild("SelectedTileParticles", cursor.selectedTileHighlight).AddComponent<ParticleSystem>();
+			cursor.selectedTileParticles = UIBuilder.AddParticles(cursor.selectedTileHighlight, "SelectedTileParticles", Vector3.zero);
 
 			// Reparented under the UI canvas by ControllerInputCursor.Start.
-			GameObject prompt = new GameObject("ButtonPrompt", typeof(RectTransform));
-			prompt.transform.SetParent(root.transform, false);
-			prompt.AddComponent<Image>().sprite = Resources.Load<Sprite>("ButtonGuides/" + ControllerButtonGuide.DEFAULT_BUTTON_GUIDES_PLATFORM + "/ButtonGuideSelect");
+			Image prompt = UIBuilder.AddImage(root.transform, "ButtonPrompt", Vector2.zero);
+			prompt.sprite = UIBuilder.LoadSprite("ButtonGuides/" + ControllerButtonGuide.DEFAULT_BUTTON_GUIDES_PLATFORM + "/ButtonGuideSelect");
 			cursor.buttonPrompt = (RectTransform)prompt.transform;
 
 			return root;
-		}
-
-		private static GameObject CreateChild(string name, Transform parent)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(parent, false);
-			return child;
 		}
 	}
 }

@@ -17,15 +17,11 @@ namespace Briteto
 			FlipperAds ads = root.AddComponent<FlipperAds>();
 			root.AddComponent<FlipperAdMobAds>();
 
-			GameObject waitingScreen = new GameObject("WaitingScreen", typeof(RectTransform));
-			waitingScreen.transform.SetParent(root.transform, false);
-			waitingScreen.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
-			waitingScreen.SetActive(false);
-			ads.waitingScreen = waitingScreen;
-
-			GameObject progress = new GameObject("ProgressIndicator", typeof(RectTransform));
-			progress.transform.SetParent(waitingScreen.transform, false);
-			ads.progressIndicator = progress.AddComponent<Image>();
+			Image waitingScreen = UIBuilder.AddImage(root.transform, "WaitingScreen", Vector2.zero);
+			waitingScreen.color = new Color(0f, 0f, 0f, 0.5f);
+			ads.waitingScreen = waitingScreen.gameObject;
+			ads.progressIndicator = UIBuilder.AddImage(waitingScreen.transform, "ProgressIndicator", Vector2.zero);
+			ads.waitingScreen.SetActive(false);
 			return root;
 		}
 	}

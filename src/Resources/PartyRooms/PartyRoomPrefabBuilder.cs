@@ -20,11 +20,11 @@ namespace Briteto
 			PartyRoom room = root.AddComponent<PartyRoom>();
 
 			AddModel(root.transform, "Room", new Vector3(0f, 5f, 2f));
-			room.CameraLocator = AddChild(root.transform, "CameraLocator", new Vector3(0f, 5f, 0f)).transform;
+			room.CameraLocator = UIBuilder.AddChild(root.transform, "CameraLocator", new Vector3(0f, 5f, 0f)).transform;
 			AddModel(root.transform, "PartySign", new Vector3(0f, 10f, 1f)).AddComponent<LookAtTransform>();
 
 			// The mailbox of every world; PartyButton shows the current one.
-			PartyButton partyButton = AddChild(root.transform, "PartyButton", new Vector3(-8f, 7.5f, 1f)).AddComponent<PartyButton>();
+			PartyButton partyButton = UIBuilder.AddChild(root.transform, "PartyButton", new Vector3(-8f, 7.5f, 1f)).AddComponent<PartyButton>();
 			partyButton.MailBoxes = new GameObject[WORLD_COUNT];
 			partyButton.WorldBalloonPrefabs = new GameObject[WORLD_COUNT];
 			for (int i = 0; i < WORLD_COUNT; i++)
@@ -35,7 +35,7 @@ namespace Briteto
 			partyButton.BalloonLocators = new GameObject[PARTY_ITEM_COUNT];
 			for (int i = 0; i < PARTY_ITEM_COUNT; i++)
 			{
-				partyButton.BalloonLocators[i] = AddChild(partyButton.transform, "BalloonLocator_" + i.ToString("00"), new Vector3(i * 1.4f, 2f, 0.5f));
+				partyButton.BalloonLocators[i] = UIBuilder.AddChild(partyButton.transform, "BalloonLocator_" + i.ToString("00"), new Vector3(i * 1.4f, 2f, 0.5f));
 			}
 			partyButton.MusicNotes = UIBuilder.AddParticles(partyButton.transform, "MusicNotes", new Vector3(0f, 3f, 0f));
 
@@ -87,17 +87,9 @@ namespace Briteto
 			}
 		}
 
-		private static GameObject AddChild(Transform parent, string name, Vector3 localPosition)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(parent, false);
-			child.transform.localPosition = localPosition;
-			return child;
-		}
-
 		private static GameObject AddModel(Transform parent, string name, Vector3 localPosition)
 		{
-			GameObject model = AddChild(parent, name, localPosition);
+			GameObject model = UIBuilder.AddChild(parent, name, localPosition);
 			model.AddComponent<MeshRenderer>();
 			return model;
 		}

@@ -15,10 +15,7 @@ namespace Briteto
 			root.AddComponent<Animator>();
 			root.AddComponent<CharacterBrain>();
 
-			GameObject body = new GameObject("Body");
-			body.transform.SetParent(root.transform, false);
-			body.transform.localPosition = new Vector3(0f, 1f, 0f);
-			body.AddComponent<MeshRenderer>();
+			UIBuilder.AddChild(root.transform, "Body", new Vector3(0f, 1f, 0f)).AddComponent<MeshRenderer>();
 			return root;
 		}
 	}

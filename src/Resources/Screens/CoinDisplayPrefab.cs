@@ -16,7 +16,6 @@ namespace Briteto
 			Transform t = root.transform;
 
 			coinDisplay.background = UIBuilder.AddImage(t, "Background", Vector2.zero);
-			UIBuilder.AddImage(t, "CoinIcon", new Vector2(-60f, 0f));
 			coinDisplay.coinText = UIBuilder.AddText(t, "CoinText", new Vector2(30f, 0f), "0");
 			coinDisplay.customisationScreenPos = new Vector2(760f, 460f);
 			coinDisplay.postGameScreenPos = new Vector2(0f, 300f);

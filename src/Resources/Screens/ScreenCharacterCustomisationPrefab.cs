@@ -42,7 +42,7 @@ namespace Briteto
 			}
 
 			screen.titleParent = Child(root.transform, "Title", new Vector2(0.0f, 470.0f));
-			Label(screen.titleParent, "TextTitle", "hud_customise");
+			UIBuilder.AddLabel(screen.titleParent, "TextTitle", Vector2.zero, "hud_customise");
 
 			screen.categoriesSidebarParent = Child(root.transform, "CategoriesSidebar", new Vector2(860.0f, 0.0f));
 			screen.CategorySelectionHighlight = Child(screen.categoriesSidebarParent, "CategorySelectionHighlight", Vector2.zero);
@@ -50,11 +50,9 @@ namespace Briteto
 			screen.customisationCategoryButtons = new Transform[CATEGORY_BUTTONS.Length];
 			for (int i = 0; i < CATEGORY_BUTTONS.Length; ++i)
 			{
-				RectTransform categoryButton = Child(screen.categoriesSidebarParent, CATEGORY_BUTTONS[i], new Vector2(0.0f, 300.0f - 120.0f * i));
-				categoryButton.gameObject.AddComponent<Image>();
-				UnityEventTools.AddIntPersistentListener(categoryButton.gameObject.AddComponent<Button>().onClick, screen.SetCategory, i);
-				Label(categoryButton, "Text", CATEGORY_TITLES[i]);
-				screen.customisationCategoryButtons[i] = categoryButton;
+				Button categoryButton = UIBuilder.AddLabelledButton(screen.categoriesSidebarParent, CATEGORY_BUTTONS[i], new Vector2(0.0f, 300.0f - 120.0f * i), CATEGORY_TITLES[i]);
+				UnityEventTools.AddIntPersistentListener(categoryButton.onClick, screen.SetCategory, i);
+				screen.customisationCategoryButtons[i] = categoryButton.transform;
 			}
 
 			screen.itemsBackgroundParent = Child(root.transform, "ItemsBackground", new Vector2(420.0f, -40.0f));
@@ -70,10 +68,7 @@ namespace Briteto
 			screen.playerPreviewPrefab = Resources.Load<GameObject>("Prefabs/CharacterCustomisation/PreviewFox");
 
 			screen.quitBtnParent = Child(root.transform, "QuitButton", new Vector2(-840.0f, -440.0f));
-			RectTransform back = Child(screen.quitBtnParent, "backButton", Vector2.zero);
-			back.gameObject.AddComponent<Image>();
-			screen.backButton = back.gameObject.AddComponent<Button>();
-			Label(back, "Text", "hud_back");
+			screen.backButton = UIBuilder.AddLabelledButton(screen.quitBtnParent, "backButton", Vector2.zero, "hud_back");
 
 			// The fox's side buttons, kept still in the world while the screen slides.
 			screen.buttonsParent = Child(root.transform, "ActiveButtons", Vector2.zero);
@@ -81,30 +76,16 @@ namespace Briteto
 			screen.PetAnchorPoint = Child(root.transform, "PetAnchor", new Vector2(-360.0f, -260.0f));
 
 			// Points at the tutorial's party pack; moved onto the overlay canvas at start.
-			RectTransform hand = Child(root.transform, "TutorialHand", Vector2.zero);
-			hand.gameObject.AddComponent<Image>();
-			hand.gameObject.AddComponent<EffectMove>().movePoints = new[] { Vector3.zero, new Vector3(0.0f, -40.0f, 0.0f) };
-			hand.gameObject.SetActive(false);
-			screen.tutorialHand = hand.gameObject;
+			GameObject hand = UIBuilder.AddImage(root.transform, "TutorialHand", Vector2.zero).gameObject;
+			hand.AddComponent<EffectMove>().movePoints = new[] { Vector3.zero, new Vector3(0.0f, -40.0f, 0.0f) };
+			hand.SetActive(false);
+			screen.tutorialHand = hand;
 			return root;
 		}
 
 		private static RectTransform Child(Transform parent, string name, Vector2 anchoredPosition)
 		{
-			RectTransform child = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
-			child.SetParent(parent, false);
-			child.anchoredPosition = anchoredPosition;
-			return child;
-		}
-
-		/// <summary>
-		/// A text localised from its key.
-		/// </summary>
-		private static void Label(Transform parent, string name, string key)
-		{
-			GameObject label = Child(parent, name, Vector2.zero).gameObject;
-			label.AddComponent<Text>().text = key;
-			label.AddComponent<LocaliseText>();
+			return (RectTransform)UIBuilder.AddObject(parent, name, anchoredPosition).transform;
 		}
 	}
 }

@@ -17,13 +17,12 @@ namespace Briteto
 			ScreenMessages screen = root.AddComponent<ScreenMessages>();
 			BritetoMessageManager messageManager = root.AddComponent<BritetoMessageManager>();
 
-			screen.Background = new GameObject("Background", typeof(RectTransform));
-			screen.Background.transform.SetParent(root.transform, false);
-			screen.Background.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
+			Image background = UIBuilder.AddImage(root.transform, "Background", Vector2.zero);
+			background.color = new Color(0f, 0f, 0f, 0.5f);
+			screen.Background = background.gameObject;
 			screen.Background.SetActive(false);
 
-			GameObject popups = new GameObject("Popups", typeof(RectTransform));
-			popups.transform.SetParent(root.transform, false);
+			GameObject popups = UIBuilder.AddObject(root.transform, "Popups", Vector2.zero);
 
 			// The inspector's values of the manager's private serialized fields.
 			BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;

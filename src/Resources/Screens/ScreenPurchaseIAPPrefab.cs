@@ -12,11 +12,7 @@ namespace Briteto
 			GameObject root = new GameObject("ScreenPurchaseIAP", typeof(RectTransform));
 			root.AddComponent<ScreenPurchaseIAP>();
 			root.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
-
-			GameObject label = new GameObject("TextPurchasing", typeof(RectTransform));
-			label.transform.SetParent(root.transform, false);
-			label.AddComponent<Text>().text = "hud_purchasing";
-			label.AddComponent<LocaliseText>();
+			UIBuilder.AddLabel(root.transform, "TextPurchasing", Vector2.zero, "hud_purchasing");
 			return root;
 		}
 	}

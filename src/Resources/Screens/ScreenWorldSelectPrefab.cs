@@ -31,7 +31,6 @@ namespace Briteto
 			screen.characterNameGradient = screen.characterName.gameObject.AddComponent<Gradient>();
 
 			screen.badgesHolder = UIBuilder.AddObject(t, "BadgesHolder", new Vector2(0f, -260f)).transform;
-			UIBuilder.AddImage(screen.badgesHolder, "BadgeIcon", new Vector2(-60f, 0f));
 			screen.numBadges = UIBuilder.AddText(screen.badgesHolder, "numBadges", new Vector2(40f, 0f), string.Empty);
 
 			// The purchase button hides for a bought world, and the world pack with it.

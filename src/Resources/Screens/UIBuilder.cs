@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace Briteto
 {
 	/// <summary>
-	/// Shared part of the screen prefab builders: UI objects as the editor makes them, placed by
-	/// anchored position under a parent.
+	/// Shared part of the prefab builders: UI objects as the editor makes them, placed by anchored
+	/// position under a parent, and plain child objects placed by local position.
 	/// </summary>
 	public static class UIBuilder
 	{
@@ -36,7 +36,7 @@ namespace Briteto
 		public static Text AddLabel(Transform parent, string name, Vector2 position, string key)
 		{
 			Text label = AddText(parent, name, position, key);
-			label.gameObject.AddComponent<LocaliseText>().textComponent = label;
+			label.gameObject.AddComponent<LocaliseText>();
 			return label;
 		}
 
@@ -66,12 +66,20 @@ namespace Briteto
 			return button;
 		}
 
+		/// <summary>
+		/// A plain (non-UI) child object.
+		/// </summary>
+		public static GameObject AddChild(Transform parent, string name, Vector3 localPosition)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(parent, false);
+			child.transform.localPosition = localPosition;
+			return child;
+		}
+
 		public static ParticleSystem AddParticles(Transform parent, string name, Vector3 localPosition)
 		{
-			GameObject particles = new GameObject(name);
-			particles.transform.SetParent(parent, false);
-			particles.transform.localPosition = localPosition;
-			return particles.AddComponent<ParticleSystem>();
+			return AddChild(parent, name, localPosition).AddComponent<ParticleSystem>();
 		}
 
 		public static Sprite LoadSprite(string path)

@@ -13,13 +13,10 @@ namespace Briteto
 			TutorialHand hand = root.AddComponent<TutorialHand>();
 			hand.handAnimator = root.AddComponent<Animator>();
 
-			GameObject handModel = new GameObject("HandModel");
-			handModel.transform.SetParent(root.transform, false);
-			handModel.AddComponent<MeshRenderer>();
+			UIBuilder.AddChild(root.transform, "HandModel", Vector3.zero).AddComponent<MeshRenderer>();
 
 			// Reparented under the UI by TutorialHand.Start.
-			GameObject guideObject = new GameObject("ButtonGuide", typeof(RectTransform));
-			guideObject.transform.SetParent(root.transform, false);
+			GameObject guideObject = UIBuilder.AddObject(root.transform, "ButtonGuide", Vector2.zero);
 			ControllerButtonGuideTutorial buttonGuide = guideObject.AddComponent<ControllerButtonGuideTutorial>();
 			buttonGuide.buttonGuideImage = guideObject.AddComponent<Image>();
 			buttonGuide.controllingHand = hand;

@@ -13,8 +13,10 @@ namespace Briteto
 			GameObject root = new GameObject(name);
 			Tutorial tutorial = root.AddComponent<Tutorial>();
 			tutorial.tutorialData = steps;
-			tutorial.outlineFox = CreateOutline("OutlineFox", root.transform);
-			tutorial.outlineTile = CreateOutline("OutlineTile", root.transform);
+			tutorial.outlineFox = UIBuilder.AddChild(root.transform, "OutlineFox", Vector3.zero);
+			tutorial.outlineFox.AddComponent<MeshRenderer>();
+			tutorial.outlineTile = UIBuilder.AddChild(root.transform, "OutlineTile", Vector3.zero);
+			tutorial.outlineTile.AddComponent<MeshRenderer>();
 			return root;
 		}
 
@@ -29,14 +31,6 @@ namespace Briteto
 			step.worldStartPos = startCell * 2f;
 			step.worldEndPos = endCell * 2f;
 			return step;
-		}
-
-		private static GameObject CreateOutline(string name, Transform parent)
-		{
-			GameObject outline = new GameObject(name);
-			outline.transform.SetParent(parent, false);
-			outline.AddComponent<MeshRenderer>();
-			return outline;
 		}
 	}
 }

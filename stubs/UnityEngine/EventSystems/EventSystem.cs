@@ -8,21 +8,13 @@ namespace UnityEngine.EventSystems
 {
 	public class EventSystem : UIBehaviour
 	{
-		/// <summary>The enabled EventSystems, current first.</summary>
+		/// <summary>The enabled EventSystems, in the order they were enabled: the first is current.</summary>
 		private static readonly List<EventSystem> systems = new List<EventSystem>();
 		/// <summary>Set by the device while its pointer acts on a UI object.</summary>
 		internal static bool pointerOverUI;
 		private GameObject selected;
 
-		public static EventSystem current
-		{
-			get => systems.Count > 0 ? systems[0] : null;
-			set
-			{
-				if (systems.Remove(value))
-					systems.Insert(0, value);
-			}
-		}
+		public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
 		public GameObject currentSelectedGameObject => selected;
 

@@ -7,6 +7,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private float m_ScaleFactor = 1f;
 
-		public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = Mathf.Max(0.01f, value); }
+		public float scaleFactor => m_ScaleFactor;
 	}
 }

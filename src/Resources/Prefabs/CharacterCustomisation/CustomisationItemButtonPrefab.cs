@@ -17,23 +17,14 @@ namespace Briteto
 			GameObject root = new GameObject("CustomisationItemButton", typeof(RectTransform));
 			((RectTransform)root.transform).sizeDelta = new Vector2(100.0f, 100.0f);
 			root.AddComponent<Button>();
-			Transform background = Child(root.transform, "Background").gameObject.AddComponent<Image>().transform;
-			Text label = Child(root.transform, "Label").gameObject.AddComponent<Text>();
-			Image coinIcon = Child(root.transform, "CoinIcon").gameObject.AddComponent<Image>();
-			Text lockedLabel = Child(root.transform, "LockedLabel").gameObject.AddComponent<Text>();
-			lockedLabel.text = "hud_locked";
-			lockedLabel.gameObject.AddComponent<LocaliseText>();
+			Transform background = UIBuilder.AddImage(root.transform, "Background", Vector2.zero).transform;
+			Text label = UIBuilder.AddText(root.transform, "Label", Vector2.zero, string.Empty);
+			Image coinIcon = UIBuilder.AddImage(root.transform, "CoinIcon", Vector2.zero);
+			Text lockedLabel = UIBuilder.AddLabel(root.transform, "LockedLabel", Vector2.zero, "hud_locked");
 			root.AddComponent<ObjectData>().data = new Object[] { label, background, coinIcon, lockedLabel };
 			// Grows under the controller and scrolls the list to the selected button.
 			root.AddComponent<MenuButtonHandlerCustomisationScreen>();
 			return root;
-		}
-
-		private static Transform Child(Transform parent, string name)
-		{
-			Transform child = new GameObject(name, typeof(RectTransform)).transform;
-			child.SetParent(parent, false);
-			return child;
 		}
 	}
 }
