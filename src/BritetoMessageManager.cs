@@ -58,7 +58,7 @@ namespace Briteto
 		#region Public methods
 		/// <summary>
 		/// Asks the server for the messages after the last one seen and makes their popups. Yield on
-		/// it, then www.queryFailed tells whether the server answered.
+		/// it, then www.queryFailed tells whether the server answered with any new message.
 		/// </summary>
 		public IEnumerator DownloadMessages()
 		{
@@ -79,6 +79,8 @@ namespace Briteto
 					messages.Add(message);
 				}
 				AddBritetoMessageArray(messages.ToArray());
+				// An answer with nothing new is no download to show.
+				www.queryFailed = messages.Count == 0;
 			}
 			messagesReady = true;
 		}

@@ -73,8 +73,13 @@ namespace Flipper.Tests
 					Player.Wait(1f);
 					Assert.DoesNotContain("Heading:", Player.Describe());
 
+					// Nothing new: nothing shows, and the screens still take input.
 					GameScene.Start(keepSave: true);
 					Assert.DoesNotContain("Heading:", Player.Describe());
+					Assert.DoesNotContain(Player.Log, line => line.StartsWith("Exception"));
+					Player.Drag(1400f, 540f, 400f, 540f);
+					Player.Wait(1f);
+					Assert.Equal(FlipperLevelManager.LevelTheme.World_01, FlipperManager.Instance.CurrentLevelTheme);
 					lock (served)
 					{
 						Assert.Contains(served, line => line != null && line.EndsWith("lastMsgID=9 -> 0 message(s)"));
