@@ -730,6 +730,8 @@ namespace Briteto
 
 		private void MouseUp()
 		{
+			// The release gives panning back, whichever way it leaves below.
+			cameraCanPan = true;
 			// if character was initialisation via click and the click time was less than 1 sec,
 			// character pluck play character's pluck animation instead of setting a new character's destination
 			if (isDraggingCharacter && (Time.time - dragStartTime < 1.0f))
@@ -776,7 +778,6 @@ namespace Briteto
 				isDraggingCharacter = false;
 				DragTile = null;
 			}
-			cameraCanPan = true;
 		}
 
 		/// <summary>

@@ -641,7 +641,7 @@ namespace Briteto
             // wraps within the pages this world actually uses, not all four built pages.
             int numLevelSelectPages = (int)Mathf.Ceil(flipperManager.LevelCount / (float)LEVELS_PER_PAGE);
 
-            if (numLevelSelectPages <= 0)
+            if (numLevelSelectPages <= 1)
                 return;
 
             // Transition to level select page

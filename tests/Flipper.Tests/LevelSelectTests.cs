@@ -74,6 +74,9 @@ namespace Flipper.Tests
 			Assert.DoesNotContain("levelSelectButton_10 ", Screen);
 			Assert.DoesNotContain("ButtonLevelSelectNext", Screen);
 			Assert.DoesNotContain("ButtonPartyRoom", Screen);
+			Player.Key("PageDown");
+			Player.Wait(1f);
+			Assert.Contains("levelSelectButton_0 (pressable)", Screen);
 		}
 
 		[Fact]

@@ -43,6 +43,9 @@ namespace Flipper.Tests
 			Assert.Equal(new Vector2(3, 1), tile.TilePosition);
 			Assert.Contains("FlipsUntilParText: \"1\"", Screen);
 			Assert.Equal(new Vector2(1, 1), FoxCell);
+			float x = FlipperManager.Instance.smoothCamera.targetOffset.x;
+			Player.Drag(960f, 700f, 600f, 700f, 2);
+			Assert.NotEqual(x, FlipperManager.Instance.smoothCamera.targetOffset.x);
 
 			// Released half a cell over: too short to flip while dragging, long enough for a swipe.
 			Vector3 from = GameScene.CellOnScreen(3, 1);
