@@ -239,7 +239,13 @@ namespace Briteto
 			{
 				Destroy(carriedPartyItemBox);
 			}
-			TeleportFoxToLocation(Level.SpawnCell);
+			// World select holds a layout a world, each an offset further on: the fox starts in the current one.
+			Vector2 spawnCell = Level.SpawnCell;
+			if (FlipperManager.LEVEL_NAME_WORLD_SELECT == FlipperManager.Instance.CurrentLevelName)
+			{
+				spawnCell += FlipperManager.WORLD_SELECT_ADDITIVE_LEVEL_OFFSET * (int)FlipperManager.Instance.CurrentLevelTheme;
+			}
+			TeleportFoxToLocation(spawnCell);
 			Face(1f);
 		}
 

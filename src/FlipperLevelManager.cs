@@ -16,8 +16,8 @@ namespace Briteto
 	/// File format: optional header lines "par N" and "tutorial &lt;eTutorial name&gt;", then the
 	/// grid, one character a cell, the last line being row 0: '.' empty, '#' ground, 'F' movement
 	/// tile (any direction), 'H' horizontal, 'V' vertical, 'U' 'D' 'L' 'R' one direction, 'B' bomb,
-	/// 'S' the fox's start, 'E' the exit, 'c' a coin, 'p' a party item box (the last four sit in
-	/// empty cells).
+	/// 'S' the fox's start, 'E' the exit, 'c' a coin, 'p' a party item box until the save holds its
+	/// item (the last four sit in empty cells).
 	/// </remarks>
 	public class FlipperLevelManager : MonoBehaviour
 	{
@@ -280,10 +280,20 @@ namespace Briteto
 				coins[cell] = CreateObject(PREFABS_PATH + "Coin", LevelArrayToWorldPosition(cell), layout);
 				++InitialCoins;
 			}
-			else if ('p' == cellCharacter)
+			else if ('p' == cellCharacter && !IsPartyItemUnlocked())
 			{
 				PartyItemBox = CreateObject(PREFABS_PATH + "PartyItemBox", CellFloorPosition(cell), layout);
 			}
+		}
+
+		/// <summary>
+		/// Whether the save holds the party item of the level being played: its box is then gone.
+		/// </summary>
+		private static bool IsPartyItemUnlocked()
+		{
+			FlipperManager flipperManager = FlipperManager.Instance;
+			LevelSaveData saved = SaveGameManager.Active.GetLevelData(flipperManager.CurrentLevelTheme, flipperManager.LevelNumber);
+			return null != saved && saved.ItemUnlocked;
 		}
 
 		private GameObject CreateObject(string prefabPath, Vector3 position, Transform parent)

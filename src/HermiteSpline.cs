@@ -280,7 +280,7 @@ namespace Briteto
             // Ensure we are alwasy using a normalised value for t.
             while (t > 1.0f)
                 t--;
-            while (t < 0.0f)
+            while (loop && t < 0.0f)
                 t++;
 
             if (loop)
@@ -368,7 +368,7 @@ namespace Briteto
             // Ensure we are alwasy using a normalised value for t.
             while (t > 1.0f)
                 t--;
-            while (t < 0.0f)
+            while (loop && t < 0.0f)
                 t++;
 
             if (loop)

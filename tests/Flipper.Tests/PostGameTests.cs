@@ -100,6 +100,13 @@ namespace Flipper.Tests
 			Player.Wait(6f);
 			Assert.Equal(FlipperManager.GameState.GAME, FlipperManager.Instance.State);
 			Assert.Equal(6, FlipperManager.Instance.LevelNumber);
+
+			// A replay once the item is won holds no box: the ordinary results.
+			FlipperManager.Instance.LoadPlatformerLevel(5, true);
+			Player.Wait(6f);
+			Finish(9);
+			Assert.Contains("ButtonNextLevel (pressable)", Screen);
+			Assert.DoesNotContain("ButtonPartyRoom", Screen);
 		}
 	}
 }

@@ -98,8 +98,11 @@ namespace Flipper.Tests
 			LibraryScene.Start();
 			List<Transform> chain = NewAnimatedChain(NewHermiteSpline(Vector3.zero, true), 3f);
 
+			// In the first second the object behind the head is at or behind the start, not near the end.
+			Player.Wait(0.5f);
+			Assert.True(chain[1].position.z < 1f, "behind the head: " + chain[1].position);
 			// 2 s at 3 per second: the head spans distance 4 to 6, the next object 2 to 4 behind it.
-			Player.Wait(2f);
+			Player.Wait(1.5f);
 			AssertNear(new Vector3(0f, 0f, 5f), chain[0].position, 0.25f);
 			AssertNear(new Vector3(0f, 0f, 3f), chain[1].position, 0.25f);
 			AssertNear(Vector3.forward, chain[0].forward);

@@ -32,6 +32,8 @@ namespace Flipper.Tests
 			Assert.Equal(FlipperLevelManager.LevelTheme.World_02, FlipperManager.Instance.CurrentLevelTheme);
 			Assert.Equal(2, PlayerPrefs.GetInt("currentTheme", 0));
 			Assert.Contains("worldText: \"" + HelperFunctions.Localise("World_02", "world_select_") + "\"", Player.Describe());
+			// The fox stands in the new world's part of the board, in view.
+			Assert.Contains("BodyAlpha at", Player.Describe());
 		}
 
 		[Fact]
