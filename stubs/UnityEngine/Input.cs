@@ -60,7 +60,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
-	/// <summary>The keys the game reads (Unity's values) and the joystick buttons.</summary>
+	/// <summary>The keys the game and the EventSystem read (Unity's values) and the joystick buttons.</summary>
 	public enum KeyCode
 	{
 		None = 0,
@@ -68,6 +68,8 @@ namespace UnityEngine
 		Escape = 27,
 		M = 109,
 		P = 112,
+		UpArrow = 273,
+		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
 		Home = 278,

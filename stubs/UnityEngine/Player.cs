@@ -1,9 +1,10 @@
 // Stand-in of the Unity runtime: the player loop and the device. Player is a stand-in-only name (Unity has no
 // such class): it is what the start program (example/) and the tests drive. Frame() runs one frame of 1/30 s in
 // Unity's order: Start for the new behaviours, FixedUpdate, OnMouseDown (a press on a collider), the UI click of
-// the frame, Update, coroutines and Invoke calls that are due, LateUpdate, WaitForEndOfFrame coroutines, then
-// the destroys that are due. The device methods set the input for their frames and run them; pointer
-// coordinates are screen pixels from the bottom left. Run reads the device commands, one a line.
+// the frame, the EventSystem's input module (Submit and moves of the selection), Update, coroutines and Invoke
+// calls that are due, LateUpdate, WaitForEndOfFrame coroutines, then the destroys that are due. The device methods
+// set the input for their frames and run them; pointer coordinates are screen pixels from the bottom left. Run
+// reads the device commands, one a line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -49,6 +50,7 @@ namespace UnityEngine
 				hit.collider.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 			click?.Invoke();
 			click = null;
+			EventSystem.current?.Process();
 			Scene.SendToAll("Update");
 			Scene.RunCoroutines(false);
 			Scene.RunInvokes();
@@ -164,19 +166,21 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
 		#endregion
 
-		/// <summary>What the screen shows: the active texts and buttons (pressable or not), then the objects with an
-		/// enabled renderer whose position is in view of the camera that draws its layer (Camera.main first), at their
-		/// screen positions.</summary>
+		/// <summary>What the screen shows: the active texts and buttons (pressable or not, the selected one marked), then
+		/// the objects with an enabled renderer whose position is in view of the camera that draws its layer (Camera.main
+		/// first), at their screen positions.</summary>
 		public static string Describe()
 		{
 			StringBuilder text = new StringBuilder("UI:\n");
+			GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
 			Component[] components = Object.FindObjectsOfType<Component>();
 			foreach (Component c in components)
 			{
 				if (c is Text label && label.enabled)
 					text.Append("  ").Append(label.name).Append(": \"").Append(label.text.Replace("\n", "\\n")).Append("\"\n");
 				else if (c is Button button && button.enabled)
-					text.Append("  ").Append(button.name).Append(button.IsInteractable() ? " (pressable)\n" : " (not pressable)\n");
+					text.Append("  ").Append(button.name).Append(button.IsInteractable() ? " (pressable)" : " (not pressable)")
+						.Append(button.gameObject == selected ? " [selected]\n" : "\n");
 			}
 			text.Append("World:\n");
 			Camera[] cameras = new[] { Camera.main }.Concat(Camera.allCameras).Where(c => c != null).ToArray();

@@ -89,5 +89,24 @@ namespace Flipper.Tests
 			Assert.Equal(0f, restart.localRotation.eulerAngles.z, 2);
 			Assert.True(Cursor.Active);
 		}
+
+		[Fact]
+		public void TheStickMovesTheMenuSelectionWithItsGuideAndAPressesIt()
+		{
+			GameScene.Start();
+			ScreenMenu menu = UI.Instance.ScreenMenu;
+			Player.Key("JoystickButton7");
+			Player.Wait(0.5f);
+			Assert.Same(menu.ButtonRestoreTransactions.gameObject, UI.SelectedObject);
+
+			Player.SetAxis("JoystickLeftY", -1f);
+			Player.Wait(0.5f);
+			Player.SetAxis("JoystickLeftY", 0f);
+			Assert.Same(menu.ButtonSFX.gameObject, UI.SelectedObject);
+			Assert.True(menu.ButtonSFX.GetComponent<ControllerButtonGuide>().buttonGuideImage.enabled);
+
+			Player.Key("JoystickButton0");
+			Assert.False(SaveGameManager.Active.SFX);
+		}
 	}
 }

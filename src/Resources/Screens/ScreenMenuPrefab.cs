@@ -40,12 +40,13 @@ namespace Briteto
 		}
 
 		/// <summary>
-		/// Panel buttons grow and tilt while a controller selects them.
+		/// Panel buttons grow and tilt, and show their guide, while a controller selects them.
 		/// </summary>
 		private static Button AddMenuButton(Transform panel, string name, float y, string labelKey)
 		{
 			Button button = UIBuilder.AddLabelledButton(panel, name, new Vector2(0f, y), labelKey);
 			button.gameObject.AddComponent<MenuButtonHandler>();
+			UIBuilder.AddButtonGuide(button.gameObject);
 			return button;
 		}
 
@@ -57,6 +58,7 @@ namespace Briteto
 		{
 			Button button = UIBuilder.AddButton(panel, name, new Vector2(0f, y));
 			button.gameObject.AddComponent<MenuButtonHandler>();
+			UIBuilder.AddButtonGuide(button.gameObject);
 			button.GetComponent<Image>().sprite = UIBuilder.LoadSprite(onSprite);
 			button.spriteState = new SpriteState { disabledSprite = UIBuilder.LoadSprite(offSprite) };
 			return button;

@@ -67,6 +67,15 @@ namespace Briteto
 		}
 
 		/// <summary>
+		/// The controller guide of a menu button, its image beside the button, which MenuButtonHandler
+		/// shows while a controller selects the button.
+		/// </summary>
+		public static void AddButtonGuide(GameObject button)
+		{
+			button.AddComponent<ControllerButtonGuide>().buttonGuideImage = AddImage(button.transform, "ButtonGuide", new Vector2(-120f, 0f));
+		}
+
+		/// <summary>
 		/// A plain (non-UI) child object.
 		/// </summary>
 		public static GameObject AddChild(Transform parent, string name, Vector3 localPosition)

@@ -1,5 +1,5 @@
 // Stand-in of the Unity runtime: UnityEngine.UI.Selectable, the base of the UI controls a pointer or controller
-// can select.
+// can select, and the Selectable a controller moves to from one.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -29,6 +29,28 @@ namespace UnityEngine.UI
 					return false;
 			}
 			return true;
+		}
+
+		/// <summary>The navigation target that way, or where none is set the nearest active interactable Selectable that
+		/// way (Unity's score: how far it lies that way over its squared distance).</summary>
+		internal Selectable FindSelectable(Vector2 direction)
+		{
+			Selectable target = direction.x < 0f ? m_Navigation.selectOnLeft : direction.x > 0f ? m_Navigation.selectOnRight
+				: direction.y > 0f ? m_Navigation.selectOnUp : m_Navigation.selectOnDown;
+			if (target != null)
+				return target;
+			float best = 0f;
+			foreach (Selectable other in FindObjectsOfType<Selectable>())
+			{
+				Vector3 offset = other.transform.position - transform.position;
+				float along = Vector3.Dot(direction, offset);
+				if (along > 0f && along / offset.sqrMagnitude > best && other.IsActive() && other.IsInteractable())
+				{
+					best = along / offset.sqrMagnitude;
+					target = other;
+				}
+			}
+			return target;
 		}
 
 		/// <summary>Makes this the EventSystem's selected object, which runs the select and deselect handlers.</summary>

@@ -22,8 +22,9 @@ namespace Briteto
 			Image coinIcon = UIBuilder.AddImage(root.transform, "CoinIcon", Vector2.zero);
 			Text lockedLabel = UIBuilder.AddLabel(root.transform, "LockedLabel", Vector2.zero, "hud_locked");
 			root.AddComponent<ObjectData>().data = new Object[] { label, background, coinIcon, lockedLabel };
-			// Grows under the controller and scrolls the list to the selected button.
+			// Grows under the controller, shows its guide and scrolls the list to the selected button.
 			root.AddComponent<MenuButtonHandlerCustomisationScreen>();
+			UIBuilder.AddButtonGuide(root);
 			return root;
 		}
 	}
