@@ -7,14 +7,14 @@ namespace Briteto
 		public TutorialHand controllingHand;
 		
 		/// <summary>
-		/// Controller input never enables this guide here; while a hand is assigned only the
-		/// non-controller call gets through, and without one nothing changes.
+		/// While a hand is assigned only the non-controller call gets through; without one every
+		/// call does.
 		/// </summary>
 		public override void SetUsingController(bool usingController)
 		{
 			// When the tutorial hand is controlling this button guide, only allow the "not using controller"
 			// version to set this icon
-			if( controllingHand != null && !usingController )
+			if( controllingHand == null || !usingController )
 			{
 				base.SetUsingController(usingController);
 			}

@@ -266,7 +266,7 @@ namespace Briteto
 					selectedInteractTile = null;
 					selectedMovementTile = null;
 				}
-				else
+				else if (null != flipperManager.CurrentLevel)
 				{
 					// select a new tile
 					BaseTile selectedTile = flipperManager.CurrentLevel.WorldPositionToLevelTile(myTransform.position);

@@ -595,7 +595,7 @@ namespace Briteto
 			GameObject itemSetPreviewParentObject = new GameObject("Item Set Previews");
 			// The preview host object is created once per screen instance; Start returns early on
 			// later calls because of the initialised flag.
-			itemSetPreviewParent = itemSetPreviewParentObject.AddComponent<MonoBehaviour>();
+			itemSetPreviewParent = itemSetPreviewParentObject.AddComponent<BritetoBehaviour>();
 			initialised = true;
 		}
 		
@@ -1639,8 +1639,8 @@ namespace Briteto
 			Vector3 partyPackPosition = partyPackAvailable ? new Vector3(0, -45.0f, 0) : Vector3.zero;
 			PositionPreviewObject(itemPreview, 0, new Vector3(itemInverseScale, itemInverseScale, itemInverseScale), partyPackPosition, Quaternion.identity);
 			
-			// Each button is aligned at its own list index, as AlignButton requires: the party pack
-			// goes to slot 0 and set button i to slot i, the order navigation and scrolling assume.
+			// Each button is aligned at its own list index: the party pack goes to slot 0 and set
+			// button i to slot i, the order navigation and scrolling assume.
 			AlignButton(button, 0, (Transform)btnData.data[1]);
 			
 			// Populate the rest of the buttons
@@ -2138,9 +2138,7 @@ namespace Briteto
 			// This is incremented before MoveTo starts; ButtonArrivedAtPositionCallback decrements
 			// it on arrival, so the display coroutines can wait until it reaches zero.
 			buttonsMoving++;
-			// The button is looked up by btnIndex, not taken from the button argument. Callers
-			// must pass the button's own list index, or a different button moves.
-			FlipperEffectManager.MoveTo(this, customisationItemButtons[btnIndex].gameObject, destination, 0.25f, FlipperEffectManager.TransformData.TransitionType.Exponential, ButtonArrivedAtPositionCallback, true);
+			FlipperEffectManager.MoveTo(this, button.gameObject, destination, 0.25f, FlipperEffectManager.TransformData.TransitionType.Exponential, ButtonArrivedAtPositionCallback, true);
 		}
 		
 		private void PositionPreviewObject(

@@ -307,6 +307,8 @@ namespace Briteto
                 if (null != selectableComp)
                 {
                     int currentButtonColumn = selectableComp.LevelIndex % NUM_COLUMNS;
+                    // The slots of every page this world uses, the last one's hidden slots included.
+                    int pageSpan = (int)Mathf.Ceil(FlipperManager.Instance.LevelCount / (float)LEVELS_PER_PAGE) * LEVELS_PER_PAGE;
                     // get dir of input, disregard 0 component
                     int inputDirection = Mathf.RoundToInt(h / Mathf.Abs(h));
                     // if on first element in the row and the user wishes to go left then invoke the next page, 
@@ -316,7 +318,7 @@ namespace Briteto
                         // Moving left off column 0 jumps back eleven levels (two rows plus one)
                         // and wraps into the previous page's slot range. For example, level index
                         // 15 (page 1, row 0, column 0) gives 4, the last column of the first row.
-                        overrideSelectedButtonIndex = HelperFunctions.WrapInt(selectableComp.LevelIndex - (NUM_COLUMNS * 2 + 1), 0, FlipperManager.Instance.LevelCount) % LEVELS_PER_PAGE;
+                        overrideSelectedButtonIndex = HelperFunctions.WrapInt(selectableComp.LevelIndex - (NUM_COLUMNS * 2 + 1), 0, pageSpan) % LEVELS_PER_PAGE;
 
                         ButtonLevelSelectPrev.onClick.Invoke();
                     }
@@ -327,7 +329,7 @@ namespace Briteto
                         // Moving right off the last column jumps forward eleven levels to land on
                         // column 0 of the same row on the next page. For example, index 4 gives
                         // 15, and 15 % 15 = 0.
-                        overrideSelectedButtonIndex = HelperFunctions.WrapInt(selectableComp.LevelIndex + (NUM_COLUMNS * 2 + 1), 0, FlipperManager.Instance.LevelCount) % LEVELS_PER_PAGE;
+                        overrideSelectedButtonIndex = HelperFunctions.WrapInt(selectableComp.LevelIndex + (NUM_COLUMNS * 2 + 1), 0, pageSpan) % LEVELS_PER_PAGE;
 
                         ButtonLevelSelectNext.onClick.Invoke();
                     }
@@ -586,8 +588,8 @@ namespace Briteto
 				}
             }
 
-            // Turn off page buttons for worlds with fewer levels than a full page.
-            if (currentWorldLevelCount < LEVELS_PER_PAGE)
+            // Turn off page buttons for worlds with no more levels than a full page.
+            if (currentWorldLevelCount <= LEVELS_PER_PAGE)
             {
                 ButtonLevelSelectNext.gameObject.SetActive(false);
                 ButtonLevelSelectPrev.gameObject.SetActive(false);
@@ -1374,7 +1376,7 @@ namespace Briteto
                         newlyUnlockedLevel = SaveGameManager.Active.GetNumLevelsAvailable(theme);
                     }
 
-                    if (newlyUnlockedLevel <= gm.CalculateNumberOfLevels(theme))
+                    if (newlyUnlockedLevel < gm.CalculateNumberOfLevels(theme))
                     {
                         // The save slot is keyed by level number (index + 1), while LevelSaveData
                         // stores the zero-based index. The 999 matches the placeholder used for

@@ -438,8 +438,8 @@ namespace Briteto
 		public void SetMenuButtonsEnabled(bool enabled)
 		{
 			// Toggles the Button components only. GameObjects stay visible, and child buttons of
-			// any nested panels are included.
-			Button[] menuButtons = GetComponentsInChildren<Button>();
+			// any nested panels are included, inactive ones too.
+			Button[] menuButtons = GetComponentsInChildren<Button>(true);
 			foreach (Button b in menuButtons)
 			{
 				b.enabled = enabled;

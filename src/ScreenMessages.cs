@@ -111,8 +111,9 @@ namespace Briteto
 			}
 
 			// If a popup is already showing, newly added popups are simply appended. The OK chain
-			// will reach them, so a second chain is not started.
-			if (!DisplayingMessages)
+			// will reach them, so a second chain is not started. With no popups there is nothing
+			// to start.
+			if (!DisplayingMessages && messageManager.MessagePopups.Count > 0)
 			{
 				FlipperAudioManager.Instance.PlaySound(NOTIFICATION_SOUND_NAME);
 				ShowNextMessage();
@@ -146,16 +147,26 @@ namespace Briteto
 					oldRect.anchorMax = (Vector2)anchor;
 				}, new object[] { new Vector2(0.5f, 0.5f), new Vector2(1.5f, 0.5f) }, duration, TransitionManager.TransitionSmooth);
 
-				// remove the listener from the last message so that more dont open if it is clicked again
+				// remove the listeners from the last message so that more dont open if it is clicked again
 				oldMsgPopup.GetComponent<BritetoMessagePopup>().ButtonOK.onClick.RemoveAllListeners();
+				oldMsgPopup.GetComponent<BritetoMessagePopup>().ButtonURLNoThanks.onClick.RemoveAllListeners();
 			}
 			// Past the end: clear the queue, then wait out the slide-out before removing the
 			// background and restoring focus. Resetting to -1 makes the next batch start at 0.
 			if (messageManager.messageDisplayedIndex >= messageManager.MessagePopups.Count)
 			{
 				messageManager.MessagePopups.Clear();
+				// Nothing in the list is on screen now, so popups added during the wait start at 0.
+				messageManager.messageDisplayedIndex = 0;
 
 				yield return new WaitForSeconds(duration);
+
+				// Popups added during the wait are shown in this chain.
+				if (messageManager.MessagePopups.Count > 0)
+				{
+					ShowNextMessage();
+					yield break;
+				}
 
 				DisplayingMessages = false;
 				Background.SetActive(false);
@@ -243,8 +254,12 @@ namespace Briteto
 
 			FlipperManager.Instance.controllerInputCursor.SetControllerCursorActive(false, true);
 			BritetoMessageManager messageManager = BritetoMessageManager.Instance;
-			// messageDisplayedIndex - 1 is the popup on screen. The DisplayingMessages check above
-			// guarantees the index is at least 1.
+			// After the last popup the list is cleared while it slides out; nothing is left to select.
+			if (messageManager.messageDisplayedIndex < 1)
+			{
+				return;
+			}
+			// messageDisplayedIndex - 1 is the popup on screen.
 			BritetoMessagePopup messagePopup = messageManager.MessagePopups[messageManager.messageDisplayedIndex - 1].GetComponent<BritetoMessagePopup>();
 			SelectAppropriateMessageButton(messagePopup);
 		}

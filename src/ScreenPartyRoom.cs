@@ -28,12 +28,12 @@ namespace Briteto
 		private void UpdateButtonPresses()
 		{
 			// Cancel routes through the button's listeners, so it quits even while the button is
-			// hidden.
-			if (FlipperInput.GetButtonDown("Cancel"))
+			// hidden, but not once a load has made it non-interactable.
+			if (FlipperInput.GetButtonDown("Cancel") && ButtonQuit.interactable)
 			{
 				ButtonQuit.onClick.Invoke();
 			}
-			else if (FlipperInput.GetButtonDown("Submit") && ButtonNext.gameObject.activeSelf)
+			else if (FlipperInput.GetButtonDown("Submit") && ButtonNext.gameObject.activeSelf && ButtonNext.interactable)
 			{
 				ButtonNext.onClick.Invoke();
 			}
@@ -129,6 +129,7 @@ namespace Briteto
         private void SetButtonsInteractable(bool interactable)
 		{
 			ButtonQuit.interactable = interactable;
+			ButtonInGameQuit.interactable = interactable;
 			ButtonNext.interactable = interactable;
 		}
 

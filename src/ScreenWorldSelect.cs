@@ -286,6 +286,10 @@ namespace Briteto
                 return;
             }
 
+            // The entry animation is left to finish, as swipes wait for it: stopping it below
+            // would leave its buttons off screen and swipes blocked.
+            if (null != displayCoroutine) { return; }
+
             FlipperAudioManager.Instance.PlaySound("UI_whoosh");
 
             //Stop current animation
@@ -391,8 +395,8 @@ namespace Briteto
             SetButtonsInteractable(true);
 
             if (teleportFox) {
-                // The character is only repositioned when asked. The first display passes false,
-                // so its coroutine does not compete with the entry animation.
+                // The character is only repositioned when asked. The first display asks too, with
+                // an off-screen fox brought in on screen.
                 StartCoroutine(TeleportFoxIfOffscreenOnCameraArrival(worldSelectMidPoint, characterDestination, foxTeleportOnScreen));
             }
         }
@@ -561,7 +565,7 @@ namespace Briteto
         /// <returns>Add to coroutine</returns>
         private IEnumerator DisplayWorldSelect()
         {
-            UpdateWorldSelect((int)flipperManager.CurrentLevelTheme,true,false);
+            UpdateWorldSelect((int)flipperManager.CurrentLevelTheme,true);
 
             //Move stuff off screen
             FlipperEffectManager.TransformData.TransitionType effectTransitionType = FlipperEffectManager.TransformData.TransitionType.Smooth;

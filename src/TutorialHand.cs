@@ -481,7 +481,10 @@ namespace Briteto
                 {
                     handAnimator.SetTrigger(flipperManager.ControllerActive ? "grab" : "restart");
                 }
-                FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 0.6f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                if (null != buttonGuide)
+                {
+                    FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 0.6f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                }
 
                 yield return new WaitForSeconds(swipeSpawnDelay);
 
@@ -506,10 +509,13 @@ namespace Briteto
                 {
                     handAnimator.SetTrigger("end");
                 }
-                FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 1.0f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, (obj) =>
+                if (null != buttonGuide)
                 {
-                    buttonGuide.SetGuideEnabled(false);
-                });
+                    FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 1.0f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, (obj) =>
+                    {
+                        buttonGuide.SetGuideEnabled(false);
+                    });
+                }
 
                 //Wait until looping again
                 yield return new WaitForSeconds(swipeEndDelay);
@@ -562,7 +568,10 @@ namespace Briteto
                 }
 
                 //Hide hold button guide
-                buttonGuide.SetGuideEnabled(false);
+                if (null != buttonGuide)
+                {
+                    buttonGuide.SetGuideEnabled(false);
+                }
 
                 //Wait until looping again
                 yield return new WaitForSeconds(swipeEndDelay);
@@ -667,7 +676,10 @@ namespace Briteto
                 }
 
                 //Pulse UI >:D
-                FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 0.6f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                if (null != buttonGuide)
+                {
+                    FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 0.6f, 0.2f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                }
 
                 timer = 0f;
 
@@ -687,7 +699,10 @@ namespace Briteto
                     yield return null;
                 }
 
-                FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 1.0f, 0.1f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                if (null != buttonGuide)
+                {
+                    FlipperEffectManager.ScaleTo(this, buttonGuide.gameObject, 1.0f, 0.1f, FlipperEffectManager.TransformData.TransitionType.Linear, null);
+                }
 
                 //Make relax/release animation
                 if (!handAnimator.GetCurrentAnimatorStateInfo(0).IsName("end"))
@@ -721,8 +736,9 @@ namespace Briteto
 
             handAnimator.SetTrigger("end");
 
-            // The callback runs only once the animator is in "end". It is cleared after one call,
-            // so it fires at most once per step.
+            // The callback runs only once the animator is in "end". It is cleared before the call,
+            // so it fires at most once per step and a callback that starts the next step keeps the
+            // one that step stores.
             while (!handAnimator.GetCurrentAnimatorStateInfo(0).IsName("end"))
             {
                 yield return null;
@@ -730,8 +746,9 @@ namespace Briteto
 
             if (null != endTutorialCallback)
             {
-                endTutorialCallback();
+                System.Action callback = endTutorialCallback;
                 endTutorialCallback = null;
+                callback();
             }
         }
     }

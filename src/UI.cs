@@ -180,8 +180,9 @@ namespace Briteto
 
 			FoxWipe.transform.SetAsLastSibling();
 			// This is an empty behaviour used only to host the wipe's coroutines, so they can be
-			// stopped apart from this object's own coroutines.
-			FoxWipeBehaviour = FoxWipe.AddComponent<MonoBehaviour>();
+			// stopped apart from this object's own coroutines. The bare MonoBehaviour base can't be
+			// added, so the library's base behaviour stands in.
+			FoxWipeBehaviour = FoxWipe.AddComponent<BritetoBehaviour>();
 
 
 			// The overlay canvas holds the coin display, purchase, party pack and ads objects, so

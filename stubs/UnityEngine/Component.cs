@@ -16,6 +16,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) =>
 			owner.BroadcastMessage(methodName, parameter, options);

@@ -50,6 +50,11 @@ namespace UnityEngine
 		/// MonoBehaviour gets Awake and OnEnable at once. Adding a RectTransform turns the Transform into it.</summary>
 		public Component AddComponent(Type componentType)
 		{
+			if (componentType.IsAbstract || componentType == typeof(MonoBehaviour))
+			{
+				Debug.LogError("AddComponent asking for invalid type " + componentType.Name);
+				return null;
+			}
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				if (GetComponent(require.m_Type0) == null)

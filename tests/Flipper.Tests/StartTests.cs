@@ -16,6 +16,7 @@ namespace Flipper.Tests
 			Assert.Contains("buttonContinueWithTrailers (pressable)", screen);
 			Assert.Contains("ButtonMenu (pressable)", screen);
 			Assert.Equal((int)FlipperLevelManager.LevelTheme.WorldCount, FlipperManager.Instance.worldMenuCharacters.Length);
+			Assert.DoesNotContain(Player.Log, line => line.StartsWith("Exception") || line.StartsWith("Error"));
 		}
 	}
 }

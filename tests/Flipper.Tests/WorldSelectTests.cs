@@ -49,6 +49,22 @@ namespace Flipper.Tests
 		}
 
 		[Fact]
+		public void AStickPushWhileTheScreenSlidesInWaitsForItAndSwipesStillChangeTheWorld()
+		{
+			GameScene.Start();
+			GameScene.EnterWorld();
+			GameScene.Click("ButtonReturnToWorldSelect");
+			Player.Frame();
+			Player.Key("RightArrow");
+			Player.Wait(2f);
+			Assert.Contains(Title(FlipperLevelManager.LevelTheme.World_00), Screen);
+
+			Player.Drag(1400f, 540f, 500f, 540f);
+			Player.Wait(1f);
+			Assert.Contains(Title(FlipperLevelManager.LevelTheme.World_01), Screen);
+		}
+
+		[Fact]
 		public void QuittingAsksFirstAndOnlyYesQuits()
 		{
 			GameScene.Start();
