@@ -65,7 +65,12 @@ namespace Briteto
         protected virtual IEnumerator FinishObjectAfterDuration(float duration)
         {
             yield return new WaitForSeconds(duration);
-            ActionFinished();
+            // A touch's time-out still pending when the party started must not end the party's
+            // action, which never times out.
+            if (!partyRoomComplete)
+            {
+                ActionFinished();
+            }
         }
     }
 }

@@ -21,6 +21,11 @@ namespace Briteto
         protected override void TouchAction(bool timeout)
         {
             base.TouchAction(timeout);
+            // A loop still running from a touch is stopped, so only one bounces the object.
+            if (null != bounceCoroutine)
+            {
+                StopCoroutine(bounceCoroutine);
+            }
             bounceCoroutine = StartCoroutine(BounceLoopCoroutine(timeout));
 
             if (null != PartyItemParticles)

@@ -14,6 +14,7 @@ public class CharacterBrain : MonoBehaviour
 	private Transform myTransform;
 	
 	private float idleTimer = 0;
+	private bool started = false;
 	
 	void Awake()
 	{
@@ -24,6 +25,7 @@ public class CharacterBrain : MonoBehaviour
 	void Start()
 	{
 		startLocalPosition = myTransform.localPosition;
+		started = true;
 		FindWanderPoint();
 	}
 	
@@ -47,7 +49,12 @@ public class CharacterBrain : MonoBehaviour
 	
 	public void OnEnable ()
 	{
-		FindWanderPoint();
+		// The first enable comes before Start has taken the start position; Start picks the
+		// first point.
+		if (started)
+		{
+			FindWanderPoint();
+		}
 	}
 	
 	public void OnDisable ()
@@ -103,7 +110,8 @@ public class CharacterBrain : MonoBehaviour
 	{
 		var posTarg = destinationLocalPosition;; 
 		posTarg.y = transform.localPosition.y;
-		transform.LookAt(posTarg);
+		// The destination is local to the parent, and LookAt takes a world point.
+		transform.LookAt(transform.parent ? transform.parent.TransformPoint(posTarg) : posTarg);
 		
 		if (transform.forward.x < 0)
 		{

@@ -240,8 +240,9 @@ namespace Briteto
             {
                 interstitialAdsCounter++;
                 // While the countdown has not finished, odd calls show an interstitial and even
-                // calls skip; e.g. calls 1 and 3 show, 2 and 4 skip.
-                if (interstitialAdsCounter % 2 != 0)
+                // calls skip; e.g. calls 1 and 3 show, 2 and 4 skip. Without AdMob ads every call
+                // skips.
+                if (interstitialAdsCounter % 2 != 0 && britetoAdMobAds != null)
                 {
                     britetoAdMobAds.ShowInterstitialAd(onAdvertisementComplete, attachedData);
                 }

@@ -255,6 +255,11 @@ namespace Briteto
         private IEnumerator CrossfadeNewMusicTrackCoroutine(string musicTrackName)
         {
             AudioSource newMusic = audioManager.PlaySound(musicTrackName, "Music");
+            if (null == newMusic)
+            {
+                TDebug.LogWarning("Could not play music: " + musicTrackName);
+                yield break;
+            }
             newMusic.loop = true;
             newMusic.volume = 0f;
             // The new track fades up to the old track's current volume, keeping the level steady

@@ -143,34 +143,38 @@ namespace Briteto
                 World02_FoxGlow.SetActive(false);
             }
 
-            // Deactivate unused aspects.
+            // Deactivate unused aspects once they have faded out. The theme is marked as left
+            // before the wait, so a change during it fades out from this theme.
             if (prevThemeIndex != index)
             {
-                if (worldData[prevThemeIndex].ParalaxGroup != null)
-                {
-                    worldData[prevThemeIndex].ParalaxGroup.SetActive(false);
+                WorldBackgroundData prevWorldData = worldData[prevThemeIndex];
+                prevThemeIndex = index;
+                yield return new WaitForSeconds(duration);
 
-                    if (worldData[prevThemeIndex].ParalaxGroup2 != null)
+                if (prevWorldData.ParalaxGroup != null)
+                {
+                    prevWorldData.ParalaxGroup.SetActive(false);
+
+                    if (prevWorldData.ParalaxGroup2 != null)
                     {
-                        worldData[prevThemeIndex].ParalaxGroup2.SetActive(false);
+                        prevWorldData.ParalaxGroup2.SetActive(false);
                     }
 
                 }
 
-                if (worldData[prevThemeIndex].Sun != null)
+                if (prevWorldData.Sun != null)
                 {
-                    worldData[prevThemeIndex].Sun.SetActive(false);
+                    prevWorldData.Sun.SetActive(false);
                 }
 
-                if (worldData[prevThemeIndex].SunBottom != null)
+                if (prevWorldData.SunBottom != null)
                 {
-                    worldData[prevThemeIndex].SunBottom.SetActive(false);
+                    prevWorldData.SunBottom.SetActive(false);
                 }
-                prevThemeIndex = index;
             }
 
-            // All work is started before this yield; the coroutine mainly allows StopAllCoroutines
-            // to end it.
+            // All work is started by here; the coroutine mainly allows StopAllCoroutines to end
+            // it.
             yield return null;
         }
 

@@ -126,13 +126,13 @@ namespace Briteto
                 newPoint.Tension = 1.0f;
                 controlPointData[i] = newPoint;
             }
-            // Length is measured before loop and snap are cleared, so the cached lengths reflect
-            // the previous loop and snap settings until the next CalculateLength.
-            CalculateLength();
             loop = false;
             constantSpeed = false;
             snapIntervalPositionsToCollision = false;
             collisionLayersToTest = "Default";
+            // Length is measured after loop and snap are cleared, so the cached lengths match
+            // the open, unsnapped spline.
+            CalculateLength();
         }
 
         /// <summary>
@@ -271,10 +271,10 @@ namespace Briteto
         public Vector3 GetPointInterpolated(float t)
         {
             int curveIndex = 0;
-            // With no point data this calls GetPoint(t), which can call straight back here.
+            // With no point data there is no curve, so the spline's own origin is returned.
             if (controlPointData == null)
             {
-                return GetPoint(t);
+                return transform.position;
             }
 
             // Ensure we are alwasy using a normalised value for t.
@@ -362,7 +362,7 @@ namespace Briteto
             int curveIndex = 0;
             if (controlPointData == null)
             {
-                return GetPoint(t);
+                return transform.position;
             }
 
             // Ensure we are alwasy using a normalised value for t.

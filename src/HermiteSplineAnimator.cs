@@ -219,8 +219,8 @@ namespace Briteto
 
                 splineTime += splineSpeedScale * splineSpeedPerSecond * Time.fixedDeltaTime;
 
-                // Counts every step at or past the end; when neither clamped nor reversed this
-                // goes on increasing.
+                // Counts every step at or past the end; a closed loop wraps below, so it counts
+                // once a lap.
                 if (splineTime >= hermiteSpline.Length)
                 {
                     LoopedCount++;                
@@ -251,6 +251,11 @@ namespace Briteto
                         {
                             splineTime = hermiteSpline.Length;
                         }
+                    }
+                    // A closed loop starts its next lap
+                    else if (splineTime >= hermiteSpline.Length)
+                    {
+                        splineTime -= hermiteSpline.Length;
                     }
                 }
             }            

@@ -114,10 +114,10 @@ namespace Briteto
                 meshVertices.Add(localPosition + heightVector);
                 meshVertices.Add(localPosition - heightVector);
 
-                // Divides the local x by the column count rather than by the length, so U runs
-                // from 0 to (n-1)*interval/n, not from 0 to 1.
-                uvList.Add(new Vector2(localX / tilesEncompassed, 1));
-                uvList.Add(new Vector2(localX / tilesEncompassed, 0));
+                // Divides the column index by the column count, so U runs from 0 to (n-1)/n and,
+                // with the material's column-count scale, the texture repeats once per column.
+                uvList.Add(new Vector2((float)i / tilesEncompassed, 1));
+                uvList.Add(new Vector2((float)i / tilesEncompassed, 0));
             }
 
             // Each vertex except the last two starts one triangle, giving two triangles per quad

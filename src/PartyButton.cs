@@ -173,6 +173,8 @@ namespace Briteto
                 {
                     if (null != balloons[i])
                     {
+                        // The balloon's own material copy from ColourObjects goes with it.
+                        UnityEngine.Object.Destroy(balloons[i].GetComponentInChildren<Renderer>().sharedMaterial);
                         UnityEngine.Object.Destroy(balloons[i]);
                     }
                 }

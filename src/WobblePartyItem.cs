@@ -17,6 +17,11 @@ namespace Briteto
         protected override void TouchAction(bool timeout)
         {
             base.TouchAction(timeout);
+            // A loop still running from a touch is stopped, so only one wobbles the object.
+            if (null != wobbleCoroutine)
+            {
+                StopCoroutine(wobbleCoroutine);
+            }
             wobbleCoroutine = StartCoroutine(WobbleLoopCoroutine(timeout));
         }
 

@@ -26,6 +26,8 @@ namespace Flipper.Tests
 			Assert.NotEqual(world0.skyTopColor, SkyTop);
 			Assert.NotEqual(world1.skyTopColor, SkyTop);
 			Assert.InRange(Alpha(world1.ParalaxGroup), 0.1f, 0.9f);
+			Assert.True(world0.Sun.activeSelf);
+			Assert.InRange(Alpha(world0.Sun), 0.1f, 0.9f);
 
 			Player.Wait(0.5f);
 			Assert.Equal(world1.skyTopColor, SkyTop);

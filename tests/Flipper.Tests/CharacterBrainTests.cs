@@ -51,6 +51,10 @@ namespace Flipper.Tests
 			for (int seed = 1; seed <= 20; ++seed)
 			{
 				CharacterBrain brain = NewCharacter(seed, Quaternion.Euler(0f, 90f, 0f), out Animator animator);
+				// Under a parent away from the origin, where its wander points are.
+				Transform parent = new GameObject("World").transform;
+				parent.position = new Vector3(50f, 0f, 0f);
+				brain.transform.SetParent(parent, false);
 				// OnEnable has already picked a point; the animator takes the trigger, and Start picks the one judged.
 				animator.ResetTrigger("turnAround");
 				Player.Frame();

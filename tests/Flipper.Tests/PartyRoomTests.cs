@@ -137,6 +137,10 @@ namespace Flipper.Tests
 			Assert.Contains("ButtonNext (pressable)", screen);
 			Assert.Contains("ButtonInGameQuit (pressable)", screen);
 			Assert.DoesNotContain("ButtonQuit (", screen);
+			// A touch just before the party starts.
+			Vector3 point = Camera.main.WorldToScreenPoint(firstItem.transform.position + Vector3.up * 1.5f);
+			Player.Tap(point.x, point.y);
+			Assert.True(firstItem.PartyItemParticles.emission.enabled);
 
 			Player.Wait(1.5f);
 			Assert.True(room.PartyItems[1].gameObject.activeSelf);

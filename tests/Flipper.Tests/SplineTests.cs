@@ -44,6 +44,13 @@ namespace Flipper.Tests
 			AssertNear(new Vector3(5f, 0f, 10f), spline.GetPoint(1f / 3f));
 			AssertNear(new Vector3(5f, 0f, 15f), spline.GetPoint(0.5f));
 			AssertNear(new Vector3(5f, 0f, 30f), spline.GetPoint(1f));
+
+			// A spline with no points yet stands at its own origin, at either speed setting.
+			HermiteSpline empty = new GameObject("Empty").AddComponent<HermiteSpline>();
+			empty.transform.position = new Vector3(1f, 2f, 3f);
+			AssertNear(new Vector3(1f, 2f, 3f), empty.GetPoint(0.5f));
+			LibraryScene.SetField(empty, "constantSpeed", true);
+			AssertNear(new Vector3(1f, 2f, 3f), empty.GetPoint(0.5f));
 		}
 
 		[Fact]
@@ -143,6 +150,7 @@ namespace Flipper.Tests
 			Vector3 halfway = chain[0].position;
 			Player.Wait(1f);
 			AssertNear(halfway, chain[0].position);
+			Assert.Equal(1, Object.FindObjectsOfType<HermiteSplineAnimator>()[0].LoopedCount);
 			Player.Wait(0.25f);
 			Assert.True(Vector3.Distance(halfway, chain[0].position) > 5f);
 		}
