@@ -152,9 +152,9 @@ namespace Briteto
 			int invertFactor = SaveGameManager.Active.InvertCursorYAxis ? -1 : 1;
 
 			// get new position and clamp to screen
-			Vector3 newPosition = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical") * invertFactor, 0);
+			Vector3 stickInput = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical") * invertFactor, 0);
 			Vector3 entityPosition = myTransform.position;
-			entityPosition += (newPosition * CursorMovementSpeed * Time.deltaTime);
+			entityPosition += (stickInput * CursorMovementSpeed * Time.deltaTime);
 			// The margins are converted at the near clip plane, so the world-space bounds follow
 			// the current camera position and zoom.
 			Vector3 minPosition = mainCamera.ScreenToWorldPoint(new Vector3(screenClamps.x, screenClamps.y, mainCamera.nearClipPlane));
@@ -198,16 +198,16 @@ namespace Briteto
 		private void UpdateSelectedTileMovement()
 		{
 			// get input
-			Vector3 newPosition = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical"), 0);
+			Vector3 stickInput = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical"), 0);
 			
 			// make sure input stays the same
-			if (newPosition.sqrMagnitude > SENSITIVITY_FOR_TILE_MOVEMENT)
+			if (stickInput.sqrMagnitude > SENSITIVITY_FOR_TILE_MOVEMENT)
 			{
 				// Snaps the analogue input to a grid direction before the tile is moved.
-				newPosition = FlipperManager.CalculateGridDirection(newPosition);
+				stickInput = FlipperManager.CalculateGridDirection(stickInput);
 				
 				// move tiles appropriately
-				selectedMovementTile.MoveTile(newPosition);
+				selectedMovementTile.MoveTile(stickInput);
 			}
 
 			// adjust hand and highlight
@@ -319,10 +319,10 @@ namespace Briteto
 				else
 				{
 					// end interaction if they move the hand
-					Vector3 newPosition = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical"), 0);
+					Vector3 stickInput = new Vector3(FlipperInput.GetAxis("MoveCursorHorizontal"), FlipperInput.GetAxis("MoveCursorVertical"), 0);
 					// Any non-zero stick input while holding ends the interaction. A held movement
 					// tile stays selected.
-					if (newPosition != Vector3.zero && null != selectedInteractTile)
+					if (stickInput != Vector3.zero && null != selectedInteractTile)
 					{
 						// temporarily end the interaction visually
 						selectedInteractTile.EndInteraction(null);

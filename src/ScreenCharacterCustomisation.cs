@@ -792,10 +792,10 @@ namespace Briteto
 			}
 			
 			// Transform is inversed so index needs to be inversed.
-			int real_index = Mathf.FloorToInt(btnIndex / NumColumns);
-			int total_best = Mathf.FloorToInt(customisationItemButtons.Count / NumColumns);
-			// With two or fewer buttons, total_best - 1 is 0 and this divides by zero.
-			float normalizedPosition = (float)real_index / (float)(total_best - 1);
+			int rowIndex = Mathf.FloorToInt(btnIndex / NumColumns);
+			int rowCount = Mathf.FloorToInt(customisationItemButtons.Count / NumColumns);
+			// With two or fewer buttons, rowCount - 1 is 0 and this divides by zero.
+			float normalizedPosition = (float)rowIndex / (rowCount - 1);
 			scrollingRectCoroutine = TransitionManager.StartTransition
 			(
 				delegate(object lerp)
@@ -1423,11 +1423,11 @@ namespace Briteto
 			buttonsMoving = 0;
 			int loadingItems = 0;
 			
-			for (int i = 0, indexIndex = itemIndexStart; i < numButtonsNeeded; ++i, ++indexIndex)
+			for (int i = 0, itemIndex = itemIndexStart; i < numButtonsNeeded; ++i, ++itemIndex)
 			{
-				// The name comes from indexIndex, but the resource path below uses itemIndexStart
+				// The name comes from itemIndex, but the resource path below uses itemIndexStart
 				// + i; both advance together, so they match.
-				CustomisationItem customisationItem = new CustomisationItem(indexIndex, categoryItemNames[indexIndex]);
+				CustomisationItem customisationItem = new CustomisationItem(itemIndex, categoryItemNames[itemIndex]);
 				// "None" needs no resource load and counts as always unlocked, so it is queued
 				// straight away and never changes loadingItems.
 				customisationItem.Unlocked = ("None" == customisationItem.Name) ? true : false;
@@ -1603,7 +1603,7 @@ namespace Briteto
 			// Only unlocked sets get a preview button; each unlock state is refreshed first, so a set
 			// unlocked since the previews were built shows up. Slots after the unlocked sets show the
 			// locked text and are made non-interactable.
-			List<CustomisationItemSet> unlockedCustomisationItems = customisationItemSets.Where(item => { item.Refresh(); return item.Unlocked; }).ToList();
+			List<CustomisationItemSet> unlockedCustomisationItemSets = customisationItemSets.Where(item => { item.Refresh(); return item.Unlocked; }).ToList();
 			
 			buttonsMoving = 0;
 			
@@ -1664,9 +1664,9 @@ namespace Briteto
 				((Text)btnData.data[3]).enabled = false;
 				
 				// Create the preview.
-				if (itemIndex < unlockedCustomisationItems.Count)
+				if (itemIndex < unlockedCustomisationItemSets.Count)
 				{
-					var customisationItemSet = unlockedCustomisationItems[itemIndex];
+					var customisationItemSet = unlockedCustomisationItemSets[itemIndex];
 					GameObject itemSetPreviewObject = customisationItemSet.Preview;
 					if (itemSetPreviewObject)
 					{
@@ -2313,15 +2313,15 @@ namespace Briteto
 					btnData = button.GetComponent<ObjectData>();
 					
 					// Search the previews for the party pack...
-					Transform itemSetPreviewParentTransform = button.transform;
-					for (int j = 0; j < itemSetPreviewParentTransform.childCount; ++j)
+					Transform buttonTransform = button.transform;
+					for (int j = 0; j < buttonTransform.childCount; ++j)
 					{
 						// The preview is found by its prefab name with "(Clone)" stripped; if none
 						// is found, partyPackPreview stays null and the line after the loop
 						// throws.
-						if (partyPackPreviewObject.name.CompareTo(itemSetPreviewParentTransform.GetChild(j).name.Replace("(Clone)", string.Empty)) == 0)
+						if (partyPackPreviewObject.name.CompareTo(buttonTransform.GetChild(j).name.Replace("(Clone)", string.Empty)) == 0)
 						{
-							partyPackPreview = itemSetPreviewParentTransform.GetChild(j).gameObject;
+							partyPackPreview = buttonTransform.GetChild(j).gameObject;
 							break;
 						}
 					}
@@ -2421,8 +2421,8 @@ namespace Briteto
 		/// </summary>
 		private void UpdateButtonNavigation()
 		{
-			Navigation currBtnNav, rightBtnNav;
-			Button currentBtn, rightBtn;
+			Navigation currBtnNav, neighbourBtnNav;
+			Button neighbourBtn;
 			int leftBtnIndex = 0;
 			int upBtnIndex = 0;
 			
@@ -2436,28 +2436,28 @@ namespace Briteto
 				leftBtnIndex = btnIndex - 1;
 				if ((leftBtnIndex >= 0) && ((btnIndex % NumColumns) > 0))
 				{
-					currentBtn = customisationItemButtons[leftBtnIndex];
-					rightBtnNav = currentBtn.navigation;
+					neighbourBtn = customisationItemButtons[leftBtnIndex];
+					neighbourBtnNav = neighbourBtn.navigation;
 					
-					rightBtnNav.selectOnRight = customisationItemButtons[btnIndex];
-					currBtnNav.selectOnLeft = currentBtn;
+					neighbourBtnNav.selectOnRight = customisationItemButtons[btnIndex];
+					currBtnNav.selectOnLeft = neighbourBtn;
 					
 					// Update the left button.
-					currentBtn.navigation = rightBtnNav;
+					neighbourBtn.navigation = neighbourBtnNav;
 				}
 				
 				// Update navigation between the top/bottom buttons.
 				upBtnIndex = btnIndex - NumColumns;
 				if (upBtnIndex >= 0)
 				{
-					currentBtn = customisationItemButtons[upBtnIndex];
-					rightBtnNav = currentBtn.navigation;
+					neighbourBtn = customisationItemButtons[upBtnIndex];
+					neighbourBtnNav = neighbourBtn.navigation;
 					
-					rightBtnNav.selectOnDown = customisationItemButtons[btnIndex];
-					currBtnNav.selectOnUp = currentBtn;
+					neighbourBtnNav.selectOnDown = customisationItemButtons[btnIndex];
+					currBtnNav.selectOnUp = neighbourBtn;
 					
 					// Update the upper button.
-					currentBtn.navigation = rightBtnNav;
+					neighbourBtn.navigation = neighbourBtnNav;
 				}
 				
 				// Update the current button.

@@ -374,7 +374,7 @@ namespace Briteto
             // levelCount is an exact multiple of LEVELS_PER_PAGE (60 / 15 = 4).
             int numPages = (int)Mathf.Ceil(levelCount / LEVELS_PER_PAGE);
             LevelSelectPages = new GameObject[numPages];
-            float zPos = 0.0f;
+            float yPos = 0.0f;
             for (int p = 0; p < numPages; ++p)
             {
                 LevelSelectPages[p] = new GameObject();
@@ -409,10 +409,10 @@ namespace Briteto
                     levelSelectButtons[levelIndex] = layoutUIBtn;
                     // Neighbouring buttons alternate between +heightJitter and -heightJitter
                     // vertically for a staggered look.
-                    zPos = (i % 2 == 1) ? heightJitter : -heightJitter;
+                    yPos = (i % 2 == 1) ? heightJitter : -heightJitter;
 					layoutUIBtn.LevelIndex = levelIndex;
 					layoutUIBtn.LevelText.text = (levelIndex + 1).ToString();
-                    layoutUIBtn.transform.localPosition = new Vector3(0, zPos, 0);
+                    layoutUIBtn.transform.localPosition = new Vector3(0, yPos, 0);
 					newBtn.transform.SetParent(LevelSelectPages[p].transform);
 					newBtn.name = "levelSelectButton_" + levelIndex;
 					newBtn.transform.localScale = Vector3.one;
@@ -1065,7 +1065,7 @@ namespace Briteto
             float iconDisplayDuration = 0.3f;
             Vector2 delayTimeRange = new Vector2(10, 15);
 
-            int prevRandom = -1;
+            int prevButtonIndex = -1;
             while(true)
             {
                 // Reset random range find
@@ -1083,17 +1083,17 @@ namespace Briteto
 
                     //Find a new random level select button to animate
                     int randomIndexOfIndex = 0;
-                    int level = -1;
+                    int buttonIndex = -1;
                     do
                     {
                         // The int overload of Random.Range excludes the max, so the last remaining
                         // index is never picked. With one index left the range is (0, 0), which
                         // returns 0.
                         randomIndexOfIndex = UnityEngine.Random.Range(0, indices.Count - 1);
-                        level = indices[randomIndexOfIndex];
-                    } while (level == prevRandom);
-                    prevRandom = level;
-                    UILevelSelectButton layoutUIBtn = levelSelectButtonsPage[level];
+                        buttonIndex = indices[randomIndexOfIndex];
+                    } while (buttonIndex == prevButtonIndex);
+                    prevButtonIndex = buttonIndex;
+                    UILevelSelectButton layoutUIBtn = levelSelectButtonsPage[buttonIndex];
                     indices.RemoveAt(randomIndexOfIndex);
 
                     bool locked = UILevelSelectButton.AvailableState.Locked == layoutUIBtn.State;
@@ -1198,22 +1198,22 @@ namespace Briteto
         private void SetButtonsOffscreen()
         {
 
-            // Despite its name, this offset is applied to Y for the level buttons and the
-            // world-select button, and to X for the page arrows and the reset button.
-            float xOffset = 1000.0f;
+            // This offset is applied to Y for the level buttons and the world-select button,
+            // and to X for the page arrows and the reset button.
+            float offscreenOffset = 1000.0f;
             for (int i = levelSelectCurrentPage * LEVELS_PER_PAGE; i < (levelSelectCurrentPage + 1) * LEVELS_PER_PAGE; ++i)
             {
                 Vector3 pos = levelSelectButtons[i].transform.localPosition;
-                pos.y = xOffset;
+                pos.y = offscreenOffset;
                 levelSelectButtons[i].transform.localPosition = pos;
             }
 
-            ButtonLevelSelectNext.transform.localPosition = new Vector3(xOffset, nextPageBtnPos.y, nextPageBtnPos.z);
-            ButtonLevelSelectPrev.transform.localPosition = new Vector3(-xOffset, prevPageBtnPos.y, prevPageBtnPos.z);
+            ButtonLevelSelectNext.transform.localPosition = new Vector3(offscreenOffset, nextPageBtnPos.y, nextPageBtnPos.z);
+            ButtonLevelSelectPrev.transform.localPosition = new Vector3(-offscreenOffset, prevPageBtnPos.y, prevPageBtnPos.z);
 
-            worldSelect.GetComponent<RectTransform>().anchoredPosition = new Vector2(worldSelectBtnPos.x, -xOffset);
+            worldSelect.GetComponent<RectTransform>().anchoredPosition = new Vector2(worldSelectBtnPos.x, -offscreenOffset);
 
-            ResetProfileButton.transform.localPosition = new Vector3(xOffset, 0, 0);
+            ResetProfileButton.transform.localPosition = new Vector3(offscreenOffset, 0, 0);
         }
         #endregion
 

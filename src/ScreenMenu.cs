@@ -268,9 +268,9 @@ namespace Briteto
 			ButtonCredits.interactable = !enabled;
 			ButtonCredits.gameObject.SetActive(!enabled);
 
-			Navigation nav = ButtonCharacter.navigation;
-			nav.selectOnDown = enabled ? ButtonQuit : ButtonCredits;
-			ButtonCharacter.navigation = nav;
+			Navigation characterNav = ButtonCharacter.navigation;
+			characterNav.selectOnDown = enabled ? ButtonQuit : ButtonCredits;
+			ButtonCharacter.navigation = characterNav;
 
 			// Game state decides which single button sits above SFX: Cutscene on level select,
 			// Restore Purchases on world select, Restart in a level. SFX's up-navigation must
@@ -281,18 +281,18 @@ namespace Briteto
 				ButtonCutscene.gameObject.SetActive(true);
 				ButtonRestoreTransactions.gameObject.SetActive(false);
 
-				Navigation nav2 = ButtonSFX.navigation;
-				nav2.selectOnUp = ButtonCutscene;
-				ButtonSFX.navigation = nav2;
+				Navigation sfxNav = ButtonSFX.navigation;
+				sfxNav.selectOnUp = ButtonCutscene;
+				ButtonSFX.navigation = sfxNav;
 			}
 			else if(FlipperManager.Instance.State == FlipperManager.GameState.WORLDSELECT)
 			{
 				ButtonRestart.gameObject.SetActive(false);
 				ButtonCutscene.gameObject.SetActive(false);
-				Navigation nav2 = ButtonSFX.navigation;
-				nav2.selectOnUp = ButtonRestoreTransactions;
+				Navigation sfxNav = ButtonSFX.navigation;
+				sfxNav.selectOnUp = ButtonRestoreTransactions;
 				ButtonRestoreTransactions.gameObject.SetActive(true);
-				ButtonSFX.navigation = nav2;
+				ButtonSFX.navigation = sfxNav;
 			}
 			else
 			{
@@ -300,9 +300,9 @@ namespace Briteto
 				ButtonCutscene.gameObject.SetActive(false);
 				ButtonRestoreTransactions.gameObject.SetActive(false);
 
-				Navigation nav2 = ButtonSFX.navigation;
-				nav2.selectOnUp = ButtonRestart;
-				ButtonSFX.navigation = nav2;
+				Navigation sfxNav = ButtonSFX.navigation;
+				sfxNav.selectOnUp = ButtonRestart;
+				ButtonSFX.navigation = sfxNav;
 			}
 		}
 

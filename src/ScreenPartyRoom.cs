@@ -73,9 +73,9 @@ namespace Briteto
 						TDebug.Log("Ads currently unsupported");
 					}
 
-					FlipperAds ftorusAds = BritetoAds.Instance as FlipperAds;
+					FlipperAds ads = BritetoAds.Instance as FlipperAds;
 					// The fade only plays when the ad was not skipped.
-					if (ftorusAds != null && !ftorusAds.AdSkipped)
+					if (ads != null && !ads.AdSkipped)
 					{
 						StartCoroutine(UI.Instance.FadeInAndOut(true));
 					}

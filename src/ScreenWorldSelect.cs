@@ -210,14 +210,14 @@ namespace Briteto
                 swipeTimer -= Time.deltaTime;
                 //End swipe
                 if (Input.GetMouseButtonUp(0)) {
-                    Vector2 endTouchPos = (Vector2)Input.mousePosition - startTouchPos;
+                    Vector2 swipeDelta = (Vector2)Input.mousePosition - startTouchPos;
                     // Only the horizontal part of the drag is measured, so a vertical drag never
                     // changes worlds.
-                    endTouchPos.y = 0;
+                    swipeDelta.y = 0;
                     //Check we've got a big enough swipe.
-                    if (endTouchPos.sqrMagnitude > UI.SWIPE_THRESHOLD && !quitGameScreen.activeSelf) {
+                    if (swipeDelta.sqrMagnitude > UI.SWIPE_THRESHOLD && !quitGameScreen.activeSelf) {
                         //Go to previous world
-                        if (Vector2.Dot(endTouchPos, Vector2.right) > 0) {
+                        if (Vector2.Dot(swipeDelta, Vector2.right) > 0) {
                             // Swipes go through the arrow buttons' onClick so that they keep the
                             // same interactable limits at the first and last world.
                             if (prevWorldButton.interactable) { prevWorldButton.onClick.Invoke(); }

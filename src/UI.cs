@@ -286,17 +286,17 @@ namespace Briteto
 		{
 			var playerCharacter = flipperManager.PlayerCharacter;
 			
-			var labelPosition = new Vector2(midPoint, 3);
+			var teleportPosition = new Vector2(midPoint, 3);
 			
-			labelPosition = flipperManager.CurrentLevel.WorldPosToLevelArrayPos(labelPosition) + (Vector2.left * 2);
+			teleportPosition = flipperManager.CurrentLevel.WorldPosToLevelArrayPos(teleportPosition) + (Vector2.left * 2);
 			
-			playerCharacter.TeleportFoxToLocation(labelPosition);
+			playerCharacter.TeleportFoxToLocation(teleportPosition);
 			
 			playerCharacter.RepositionCharacterToGround();
 			
-			var labelEndDestination = flipperManager.CurrentLevel.LevelArrayToWorldPosition(labelPosition);
+			var characterDestination = flipperManager.CurrentLevel.LevelArrayToWorldPosition(teleportPosition);
 			
-			playerCharacter.SetEndDestination(labelEndDestination, false, false, 3, 3);
+			playerCharacter.SetEndDestination(characterDestination, false, false, 3, 3);
 		}
 
 		public void ZoomReset()
