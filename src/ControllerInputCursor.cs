@@ -94,8 +94,8 @@ namespace Briteto
 
 			// Converts the normalised margins into pixels for the ScreenToWorldPoint clamping in
 			// UpdateCursorMovement.
-			screenClamps.x = (float)Screen.width * normalisedScreenPercentageClamps.x;
-			screenClamps.y = (float)Screen.height * normalisedScreenPercentageClamps.y;
+			screenClamps.x = Screen.width * normalisedScreenPercentageClamps.x;
+			screenClamps.y = Screen.height * normalisedScreenPercentageClamps.y;
 		}
 
 		public void Start()

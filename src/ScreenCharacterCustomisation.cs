@@ -207,10 +207,9 @@ namespace Briteto
 				GameObject newItemObj = (GameObject)customisation.CurrentCustomisationItems[(int)CharacterCustomisationCategory.Pet];
 				if (null != newItemObj)
 				{
-					Vector3 petAnchorlocalPos = petOffset;
 					Pet pet = newItemObj.GetComponent<Pet>();
 					newItemObj.transform.SetParent(previewObject.transform, false);
-					newItemObj.transform.localPosition = petAnchorlocalPos;
+					newItemObj.transform.localPosition = petOffset;
 					newItemObj.transform.localRotation = Quaternion.identity;
 					pet.HoldPos = true;
 				}
@@ -908,8 +907,8 @@ namespace Briteto
 						case CharacterCustomisationCategory.Pet:
 						Vector3 screenPointPetAnchor = flipperManager.UiCamera.WorldToScreenPoint(PetAnchorPoint.position);
 						Vector3 petAnchorPos = Camera.main.ScreenToWorldPoint(screenPointPetAnchor);
-						// The effect is placed 3 units in front of the player's depth; line 894
-						// then moves it a further 3 units back.
+						// The effect is placed 3 units in front of the player's depth; the Vector3.back
+						// step below then moves it a further 3 units back.
 						petAnchorPos.z = player.transform.position.z - 3;
 						hideEffect.transform.position = petAnchorPos;
 						break;
@@ -1148,7 +1147,7 @@ namespace Briteto
 					CustomisationItemSet customisationItemSet = new CustomisationItemSet(itemSet);
 					
 					itemSetPreviewParent.StartCoroutine(customisationItemSet.Load(
-						Instantiate(playerPreviewPrefab) as GameObject,
+						Instantiate(playerPreviewPrefab),
 						itemSetPetOffset,
 						delegate(GameObject previewObject)
 						{
@@ -1338,7 +1337,7 @@ namespace Briteto
 			while (customisationItemButtons.Count < numCustomisationItems)
 			{
 				// Stops the buttons being seen during their creation.
-				btn = Instantiate(CustomisationItemButtonPrefab, new Vector3(1000.0f, 1000.0f, 0.0f), Quaternion.identity) as GameObject;
+				btn = Instantiate(CustomisationItemButtonPrefab, new Vector3(1000.0f, 1000.0f, 0.0f), Quaternion.identity);
 				if (btn == null)
 				{
 					Debug.LogError( "Failed to create customisation button!" );
@@ -1510,7 +1509,7 @@ namespace Briteto
 					if (SaveGameManager.Active.Collectables.IsItemSetUnlocked(itemData.itemSetName))
 					{
 						// Create the preview item.
-						itemPreview = itemData.previewMesh ? Instantiate(itemData.previewMesh) : Instantiate(customisationItem.Item) as GameObject;
+						itemPreview = itemData.previewMesh ? Instantiate(itemData.previewMesh) : Instantiate(customisationItem.Item);
 						itemPreviews.Enqueue(itemPreview);
 						itemPreview.transform.SetParent(button.transform, false);
 						
@@ -1886,8 +1885,7 @@ namespace Briteto
 					if (itemSet.Preview && itemSet.Loaded)
 					{
 						// Place the item set back into the parent.
-						Transform itemsetPreviewTransform = itemSet.Preview.transform;
-						itemsetPreviewTransform.SetParent(itemSetPreviewParentTransform);
+						itemSet.Preview.transform.SetParent(itemSetPreviewParentTransform);
 					}
 					
 					itemSet.Showing = false;
@@ -2050,7 +2048,7 @@ namespace Briteto
 		private IEnumerator CreateItemSetPreviewFox(int itemIndex, CharacterCustomisationItemSet itemSet, Text buttonText, Transform parent, System.Action<int, CharacterCustomisationItemSet, GameObject, Text> completeCallback)
 		{
 			// Create the customisation fox to base the items around.
-			GameObject foxObject = Object.Instantiate(playerPreviewPrefab) as GameObject;
+			GameObject foxObject = Object.Instantiate(playerPreviewPrefab);
 			foxObject.transform.SetParent(parent);
 			foxObject.name = itemSet.itemSetName + "_preview";
 			CharacterCustomisation customisation = foxObject.GetComponent<CharacterCustomisation>();
@@ -2075,10 +2073,9 @@ namespace Briteto
 			GameObject newItemObj = (GameObject)customisation.CurrentCustomisationItems[(int)CharacterCustomisationCategory.Pet];
 			if (null != newItemObj)
 			{
-				Vector3 petAnchorlocalPos = itemSetPetOffset;
 				Pet pet = newItemObj.GetComponent<Pet>();
 				newItemObj.transform.SetParent(foxObject.transform, false);
-				newItemObj.transform.localPosition = petAnchorlocalPos;
+				newItemObj.transform.localPosition = itemSetPetOffset;
 				newItemObj.transform.localRotation = Quaternion.identity;
 				pet.HoldPos = true;
 			}
@@ -2335,7 +2332,7 @@ namespace Briteto
 			// The item-set page is rebuilt so the newly unlocked set shows up.
 			ForceSetCategory((int)CharacterCustomisationCategory.Count);
 
-			((Component)uiInstance.ScreenPartyPack).gameObject.SetActive(false);
+			uiInstance.ScreenPartyPack.gameObject.SetActive(false);
 			StartCoroutine(ChangeItemSetWithEffect(itemSetPurchased));
 		}
 
@@ -2374,7 +2371,7 @@ namespace Briteto
 			// Use the UI colliders instead.
 			UI.SelectedObject = null;
 
-			((Component)uiInstance.ScreenPartyPack).gameObject.SetActive(true);
+			uiInstance.ScreenPartyPack.gameObject.SetActive(true);
 			uiInstance.ScreenPartyPack.Display(selectedItemSet, OnPartyPackScreenClose, false);
 			SetScreenInteractable(false);
 		}
@@ -2385,7 +2382,7 @@ namespace Briteto
 		private void UpdateButtonInput()
 		{
 			// Go back to the main screen
-			if (FlipperInput.GetButtonDown("Cancel") && !((Component)uiInstance.ScreenPurchaseIAPDisplay).gameObject.activeSelf)
+			if (FlipperInput.GetButtonDown("Cancel") && !uiInstance.ScreenPurchaseIAPDisplay.gameObject.activeSelf)
 			{
 				// Cancel is ignored while the IAP display is open, so that screen gets to handle
 				// it.

@@ -386,7 +386,7 @@ namespace Briteto
 
                 // Set up grid layout group
                 GridLayoutGroup gridLayout = LevelSelectPages[p].AddComponent<GridLayoutGroup>();
-                CanvasGroup canvasGroup = LevelSelectPages[p].AddComponent<CanvasGroup>();
+                LevelSelectPages[p].AddComponent<CanvasGroup>();
 
                 gridLayout.cellSize = new Vector2(cellWidth, cellHeight);
                 gridLayout.spacing = new Vector2(spacingWidth, spacingHeight);

@@ -30,7 +30,7 @@ namespace Briteto
 		{
 			BritetoMessageManager messageManager = BritetoMessageManager.Instance;
 
-			yield return (messageManager.DownloadMessages());
+			yield return messageManager.DownloadMessages();
 
 			// On a failed download nothing is shown, and any messages already queued wait for the
 			// next display call.
@@ -79,7 +79,7 @@ namespace Briteto
 
 			while (messageManager.messagesReady == false)
 			{
-				yield return (null); // wait until we're ready
+				yield return null; // wait until we're ready
 			}
 
 			// Captured before the popups take focus, so the controller selection can be restored

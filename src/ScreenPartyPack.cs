@@ -104,7 +104,6 @@ namespace Briteto
 			(
 			delegate (object color) {
 				background.color = (Color)color;
-				return;
 			},
 			new object[] { tempColor, backgroundColor },
 			fadeDuration,
@@ -120,7 +119,6 @@ namespace Briteto
 			(
 			delegate (object position) {
 				partyPackItem.transform.localPosition = (Vector3)position;
-				return;
 			},
 			new object[] { newPos, packPosition },
 			packTravelDuration,
@@ -180,11 +178,11 @@ namespace Briteto
 				if (itemData.previewMesh)
 				{
 					// use the appropriate preview mesh instead of that of the scene mesh.
-					obj = Object.Instantiate(itemData.previewMesh) as GameObject;
+					obj = Object.Instantiate(itemData.previewMesh);
 				}
 				else
 				{
-					obj = Object.Instantiate(obj) as GameObject;
+					obj = Object.Instantiate(obj);
 				}
 				obj.transform.SetParent(transform, false);
 				obj.transform.localScale = Vector3.zero;
@@ -264,7 +262,6 @@ namespace Briteto
 				(
 				delegate (object color) {
 					background.color = (Color)color;
-					return;
 				},
 				new object[] { backgroundColor, endColor },
 				fadeDuration,
@@ -312,7 +309,6 @@ namespace Briteto
 				(
 				delegate (object color) {
 					background.color = (Color)color;
-					return;
 				},
 				new object[] { backgroundColor, endColor },
 				fadeDuration,
@@ -422,7 +418,6 @@ namespace Briteto
 					delegate (object color)
 					{
 						pressToContinueButtonGuide.color = (Color)color;
-						return;
 					}
 				,	new object[] { pressToContinueButtonGuide.color, endColor }
 				,	0.15f

@@ -574,7 +574,7 @@ namespace Briteto
             Vector3 enterWorldBtnPosition = buttonContinueWithTrailers.transform.localPosition;
             Vector3 badgesPosition = badgesHolder.localPosition;
             Vector2 nextStartPos = new Vector2(offscreenBufferWidth, nextWorldBtnPosition.y);
-            Vector2 prevStartPos = new Vector2(-(offscreenBufferWidth), prevWorldBtnPosition.y);
+            Vector2 prevStartPos = new Vector2(-offscreenBufferWidth, prevWorldBtnPosition.y);
             nextWorldArrow.anchoredPosition = nextStartPos;
             prevWorldArrow.anchoredPosition = prevStartPos;
 

@@ -257,9 +257,7 @@ namespace Briteto
 		
 		public void ZoomInToCharacter(Vector3 offset, float targetZoomOffset = 0f, bool moveInstantly = false)
 		{
-			var cam = Camera.main;
-			
-			cam.fieldOfView = 1;
+			Camera.main.fieldOfView = 1;
 			
 			var targetPosition = new Vector3(0, 1, 0) + offset;
 			flipperManager.PlayerCharacter.CameraTarget.transform.localPosition = targetPosition;
