@@ -2028,7 +2028,7 @@ namespace Briteto
 		/// </summary>
 		public void LoadItemSets()
 		{
-			TextAsset itemSetsFile = Resources.Load("CharacterCustomisation/ItemSets") as TextAsset;
+			TextAsset itemSetsFile = Resources.Load(CharacterCustomisation.ITEM_SETS_DATA_FILE_LOCATION) as TextAsset;
 			if (null != itemSetsFile)
 			{
 				// If the file is missing the sets stay null, and later lookups fail.

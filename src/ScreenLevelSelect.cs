@@ -566,7 +566,7 @@ namespace Briteto
 
                         // This placeholder is built only to feed the badge flags below; it is not
                         // saved here.
-                        levelSaveData = new LevelSaveData(levelIndex, false, false, false, 999, 0, 0);
+                        levelSaveData = new LevelSaveData(levelIndex, false, false, false, ProfileSaveData.NO_FLIPS_RECORDED, 0, 0);
                     }
 
                     levelSelectButton.LevelCompleted = levelSaveData.LevelFinished;
@@ -880,7 +880,7 @@ namespace Briteto
 			worldTitleGradient.bottomColor = worldSelectScreen.titleGradientBottomColours[worldSelected];
 			worldTitleShadow.effectColor = worldSelectScreen.titleShadowColour[worldSelected];
             // World index 2 uses a smaller title font than the others.
-            if(worldSelected == 2)
+            if(worldSelected == (int)FlipperLevelManager.LevelTheme.World_02)
             {
                 WorldTitle.fontSize = 104;
             }
@@ -1049,7 +1049,7 @@ namespace Briteto
 
                 // Plain unlocked buttons are skipped unless they sit in the last column, where the
                 // present icon lives. Locked, perfect and present buttons are animated.
-                if(layoutUIBtn.State == UILevelSelectButton.AvailableState.Unlocked && layoutUIBtn.LevelIndex%5 != 4)
+                if(layoutUIBtn.State == UILevelSelectButton.AvailableState.Unlocked && layoutUIBtn.LevelIndex % NUM_COLUMNS != NUM_COLUMNS-1)
                 {
                     continue;
                 }
@@ -1106,7 +1106,7 @@ namespace Briteto
                     }
 
                     // If showing a present off of the leaderboard then animate it shaking back and forth
-                    if(layoutUIBtn.LevelIndex%5 == 4)
+                    if(layoutUIBtn.LevelIndex % NUM_COLUMNS == NUM_COLUMNS-1)
                     {
                         Transform presentImageTransform = layoutUIBtn.PresentAvailableImage.transform;
                         TransitionManager.StartTransition(value => { presentImageTransform.localEulerAngles = Vector3.forward * ((float) value); },new object[] { presentImageTransform.localEulerAngles.z, 0.0f, 5.0f, 0.0f, -5.0f, 0.0f, 5.0f, 0.0f, -5.0f, 0.0f }, shineDuration + (iconDisplayDuration * 4), TransitionManager.TransitionSmooth);
@@ -1379,9 +1379,9 @@ namespace Briteto
                     if (newlyUnlockedLevel < gm.CalculateNumberOfLevels(theme))
                     {
                         // The save slot is keyed by level number (index + 1), while LevelSaveData
-                        // stores the zero-based index. The 999 matches the placeholder used for
-                        // levels with no data.
-                        SaveGameManager.Active.SaveLevelData(theme, newlyUnlockedLevel + 1, new LevelSaveData(newlyUnlockedLevel, false, false, false, 999, 0, 0));
+                        // stores the zero-based index. NO_FLIPS_RECORDED matches the placeholder used
+                        // for levels with no data.
+                        SaveGameManager.Active.SaveLevelData(theme, newlyUnlockedLevel + 1, new LevelSaveData(newlyUnlockedLevel, false, false, false, ProfileSaveData.NO_FLIPS_RECORDED, 0, 0));
                         UpdateLevelSelect(theme, levelSelectCurrentPage);
                     }
                     else
@@ -1490,7 +1490,7 @@ namespace Briteto
             // skipAnims is set and then cleared in the same frame, before the intro trigger fires.
             playerCharacterAnimator.SetBool("skipAnims", true);
             WorldTitle.transform.parent.gameObject.SetActive(false);
-            skipCutsceneDisplay = SkipFingerDisplay.Create(uiInstance.transform, 0.75f, SkipIntro);
+            skipCutsceneDisplay = SkipFingerDisplay.Create(uiInstance.transform, FlipperCutscene.CUTSCENE_SKIP_TIME, SkipIntro);
 
             playerCharacterAnimator.SetBool("skipAnims", false);
             List<Animation> chatBubbleAnimations = new List<Animation>();

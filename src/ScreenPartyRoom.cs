@@ -86,7 +86,7 @@ namespace Briteto
 					SaveGameManager.Active.SaveLevelData
 					(
 						FlipperManager.Instance.CurrentLevelTheme, nextLevelNumber, 
-						new LevelSaveData(nextLevelNumber, false, false, false, 999, 0, 0),
+						new LevelSaveData(nextLevelNumber, false, false, false, ProfileSaveData.NO_FLIPS_RECORDED, 0, 0),
 						false
 					);
 					OnButtonNextLevelClicked();

@@ -164,7 +164,7 @@ namespace Briteto
 				FlipperManager flipperManager = FlipperManager.Instance;
 				int nextLevelNumber = flipperManager.LevelNumber + 1;
 				SaveGameManager.Active.SaveLevelData(flipperManager.CurrentLevelTheme, nextLevelNumber,
-					new LevelSaveData(nextLevelNumber, false, false, false, 999, 0, 0), false);
+					new LevelSaveData(nextLevelNumber, false, false, false, ProfileSaveData.NO_FLIPS_RECORDED, 0, 0), false);
 				UI.Instance.HideCoinDisplay();
 				flipperManager.LoadNextLevel();
 			}

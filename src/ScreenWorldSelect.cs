@@ -281,7 +281,7 @@ namespace Briteto
             newTheme += increment;
 
             //Limit
-            if(newTheme >= 4 || newTheme < 0){
+            if(newTheme >= (int)FlipperLevelManager.LevelTheme.WorldCount || newTheme < 0){
                 TDebug.LogWarning("We are no longer wrapping world select!");
                 return;
             }
