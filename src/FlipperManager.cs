@@ -53,7 +53,7 @@ namespace Briteto
 		public Camera UiCamera = null;
 		public Camera uiModelCamera = null;
 		public PartyRoom PartyRoom = null;
-		public float timeBeforeNextTrackPlays = (120); // 2 minutes
+		public float timeBeforeNextTrackPlays = 120; // 2 minutes
 		public SmoothCameraFollow smoothCamera;
 
         public ParticleSystem[] cannonParticles;
@@ -260,8 +260,6 @@ namespace Briteto
 			smoothCamera = Camera.main.GetComponent<SmoothCameraFollow>();
 
 			ui = UI.Instance;
-
-			bool previouslyPlayed = PlayerPrefs.HasKey("currentTheme");
 
             CurrentLevelTheme = (FlipperLevelManager.LevelTheme) PlayerPrefs.GetInt("currentTheme", (int)FlipperLevelManager.LevelTheme.World_00);
 
@@ -762,9 +760,9 @@ namespace Briteto
 			}
 			else if (DragTile != null)
 			{
-				// With no flip yet, a release beyond 0.05 flips the tile as a swipe. After a flip,
-				// 0.15 (0.10 × 1.5) is needed before another flip on release.
-				float threshold = tileMoving ? TILE_FLIP_DISTANCE * TILE_DRAG_THRESHOLD_MULTIPLIER : 0.05f;
+				// With no flip yet, a release beyond 0.05 (0.10 × 0.5) flips the tile as a swipe. After a
+				// flip, 0.15 (0.10 × 1.5) is needed before another flip on release.
+				float threshold = tileMoving ? TILE_FLIP_DISTANCE * TILE_DRAG_THRESHOLD_MULTIPLIER : TILE_FLIP_DISTANCE * TILE_SWIPE_THRESHOLD_MULTIPLIER;
                 float distance = GetDistanceInViewportSpace(mouseDownScreenPosition, Input.mousePosition);
 				if (distance > threshold)
 				{
@@ -969,22 +967,22 @@ namespace Briteto
 			{
                 collectedCoins = true;
 
-                FlipperAnalytics.LogEvent("CollectAllCoins:Success:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), (float)CurrentLevel.CollectedCoins);
+                FlipperAnalytics.LogEvent("CollectAllCoins:Success:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), CurrentLevel.CollectedCoins);
 			}
 			else
 			{
-                FlipperAnalytics.LogEvent("CollectAllCoins:Failure:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), (float)CurrentLevel.CollectedCoins);
+                FlipperAnalytics.LogEvent("CollectAllCoins:Failure:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), CurrentLevel.CollectedCoins);
 			}
 
 			if((CurrentLevel.CurrentFlips - CurrentLevel.ParFlips) <= 0)
 			{
                 underPar = true;
 
-                FlipperAnalytics.LogEvent("CompletedUnderPar:Success:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), (float)CurrentLevel.CurrentFlips);
+                FlipperAnalytics.LogEvent("CompletedUnderPar:Success:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), CurrentLevel.CurrentFlips);
 			}
 			else
 			{
-                FlipperAnalytics.LogEvent("CompletedUnderPar:Failure:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), (float)CurrentLevel.CurrentFlips);
+                FlipperAnalytics.LogEvent("CompletedUnderPar:Failure:" + CurrentLevelTheme.ToString() + ":" + FlipperAnalytics.ConvertToAnalyticsLevelName(LevelNumber), CurrentLevel.CurrentFlips);
 			}
 
 			// Only save data in regular play mode
@@ -1071,7 +1069,7 @@ namespace Briteto
 			{
 				CurrentLevelTheme = (FlipperLevelManager.LevelTheme)nextWorld;
 
-				PlayerPrefs.SetInt("currentTheme", (int)nextWorld);
+				PlayerPrefs.SetInt("currentTheme", nextWorld);
 				PlayerPrefs.Save();
 
                 StartCoroutine(ChangeThemeAfterLoadingComplete(nextWorld));
@@ -1257,7 +1255,7 @@ namespace Briteto
 					additiveLevelOffset += WORLD_SELECT_ADDITIVE_LEVEL_OFFSET;
 					StartCoroutine(CurrentLevel.AddToLevelArrayFromFile(LEVELS_RESOURCES_BASE_PATH + levelName, curWorld, additiveLevelOffset));
 
-					curWorld = (FlipperLevelManager.LevelTheme)(curWorld + 1); // AddToLevelArray starts off on another world
+					curWorld = curWorld + 1; // AddToLevelArray starts off on another world
 				}
 				while (curWorld < FlipperLevelManager.LevelTheme.WorldCount);
 			}
@@ -1301,7 +1299,7 @@ namespace Briteto
             
 			if (CurrentLevel.levelTutorial != Tutorial.eTutorial.None)
 			{ 
-				if (false == SaveGameManager.Active.IsTutorialComplete((CurrentLevel.levelTutorial)))
+				if (false == SaveGameManager.Active.IsTutorialComplete(CurrentLevel.levelTutorial))
 				{
 					// Tutorials are loaded by eTutorial index into TutorialNames, so the two must
 					// stay in the same order.
@@ -1343,7 +1341,7 @@ namespace Briteto
 		{
 			Vector3 mouseInputPosition = (Input.touchCount > 0) ? (Vector3)Input.touches[0].position : Input.mousePosition;
 
-			const float POINTER_MOVEMENT_BEFORE_CAMERA_PANNING = (20f);
+			const float POINTER_MOVEMENT_BEFORE_CAMERA_PANNING = 20f;
 			const float INITIAL_MULTITOUCH_CAMERA_SMOOTH_TIME = 0.05f;
 			const float FINAL_MULTITOUCH_CAMERA_SMOOTH_TIME = 0.25f;
 
@@ -1502,11 +1500,11 @@ namespace Briteto
 				if (panInput != Vector2.zero)
 				{
 					Vector3 cursorWorldPosition = controllerInputCursor.transform.position;
-					Vector3 cursorScreenPosition = controllerInputCursor.screenClamps;
+					Vector3 cursorScreenClamps = controllerInputCursor.screenClamps;
 
 					float screenSpaceTolerance = .02f; // how close can the cursor get to the edge
-					Vector3 worldBottomClamp = Camera.main.ScreenToWorldPoint(new Vector3(cursorScreenPosition.x, cursorScreenPosition.y, Camera.main.nearClipPlane) * (1f - screenSpaceTolerance));
-                    Vector3 worldTopClamp = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width - cursorScreenPosition.x, Screen.height - cursorScreenPosition.y, Camera.main.nearClipPlane) * (1f - screenSpaceTolerance/2f));
+					Vector3 worldBottomClamp = Camera.main.ScreenToWorldPoint(new Vector3(cursorScreenClamps.x, cursorScreenClamps.y, Camera.main.nearClipPlane) * (1f - screenSpaceTolerance));
+                    Vector3 worldTopClamp = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width - cursorScreenClamps.x, Screen.height - cursorScreenClamps.y, Camera.main.nearClipPlane) * (1f - screenSpaceTolerance/2f));
 					
                     // check movement against the cursor target & move            
                     float controllerMovementX = 0f;
@@ -1663,10 +1661,10 @@ namespace Briteto
 			// Bounds are measured relative to the followed object because targetOffset is an
 			// offset from it, not a world position. The 6-tile buffer keeps the view from drifting
 			// that far past the level edges. z is held between -1000 and 500.
-			Vector3 border = smoothCamera.targetObject.position;
+			Vector3 targetPosition = smoothCamera.targetObject.position;
 
-			Vector3 min = CurrentLevel.MinimumLevelWorldPosition - border;
-			Vector3 max = CurrentLevel.MaximumLevelWorldPosition - border;
+			Vector3 min = CurrentLevel.MinimumLevelWorldPosition - targetPosition;
+			Vector3 max = CurrentLevel.MaximumLevelWorldPosition - targetPosition;
 
 			// If a level is narrower than twice the buffer, min exceeds max, and Mathf.Clamp then
 			// returns the max bound.
@@ -1744,7 +1742,7 @@ namespace Briteto
 		{
 			// Check to see if the character customisation tutorial should be run and if so, run it:
 			if(!SaveGameManager.Active.IsTutorialComplete(Tutorial.eTutorial.TutorialCharacterCustomisation)
-				&& SaveGameManager.Active.CurrentCoinAmount >= 500)
+				&& SaveGameManager.Active.CurrentCoinAmount >= ScreenCharacterCustomisation.TUTORIAL_PARTY_PACK_COST)
 			{
 				if(CurrentLevel.levelTutorial == Tutorial.eTutorial.None
 					|| SaveGameManager.Active.IsTutorialComplete(CurrentLevel.levelTutorial))
@@ -1762,14 +1760,14 @@ namespace Briteto
 							// Items outside "set_001" count as unlocked items. Having one unlocks
 							// that set and marks the customisation tutorial done instead of
 							// running it.
-							if(item.Key != "set_001" && item.Value == true)
+							if(item.Key != ScreenCharacterCustomisation.TUTORIAL_ITEM_SET_NAME && item.Value == true)
 							{
 								unlockedAnItem = true;
 								// If the player has unlocked at least one item, then check to see if the 
 								// item set is set to locked and if so then set it to unlocked:
-								if(!collectableData.IsItemSetUnlocked("set_001"))
+								if(!collectableData.IsItemSetUnlocked(ScreenCharacterCustomisation.TUTORIAL_ITEM_SET_NAME))
 								{
-									collectableData.SetItemSetLockState("set_001", true);
+									collectableData.SetItemSetLockState(ScreenCharacterCustomisation.TUTORIAL_ITEM_SET_NAME, true);
 								}
 								break;
 							}
