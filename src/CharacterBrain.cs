@@ -108,7 +108,7 @@ public class CharacterBrain : MonoBehaviour
 	/// </summary>
 	public void SetXFlip()
 	{
-		var posTarg = destinationLocalPosition;; 
+		var posTarg = destinationLocalPosition; 
 		posTarg.y = transform.localPosition.y;
 		// The destination is local to the parent, and LookAt takes a world point.
 		transform.LookAt(transform.parent ? transform.parent.TransformPoint(posTarg) : posTarg);

@@ -465,13 +465,13 @@ namespace Briteto
         /// </summary>
         public void RemovePoint(int controlPointIndex)
         {
-            int length = ControlPointCount;
+            int count = ControlPointCount;
             for (int i = controlPointIndex + 1; i < ControlPointCount; ++i)
             {
                 controlPointData[i - 1] = controlPointData[i];
             }
 
-            Array.Resize(ref controlPointData, length - 1);
+            Array.Resize(ref controlPointData, count - 1);
             CalculateLength();
         }
 
@@ -483,10 +483,10 @@ namespace Briteto
         public float CalculateLength()
         {
             length = 0.0f;
-            HermiteSplineControlPointData controlPointData;
+            HermiteSplineControlPointData pointData;
             int controlPointIndex1 = 0;
             // Loops measure one extra segment, closing back to point 0.
-            int controlPointLength = (loop) ? ControlPointCount : ControlPointCount - 1;
+            int curveCount = (loop) ? ControlPointCount : ControlPointCount - 1;
 
             int collisionLayerMask = 0;
             if (snapIntervalPositionsToCollision)
@@ -495,10 +495,10 @@ namespace Briteto
                 collisionLayerMask = LayerMask.GetMask(layers);
             }            
 
-            for (int controlPointIndex0 = 0; controlPointIndex0 < controlPointLength; ++controlPointIndex0)
+            for (int controlPointIndex0 = 0; controlPointIndex0 < curveCount; ++controlPointIndex0)
             {
-                controlPointData = this.controlPointData[controlPointIndex0];
-                int intervalCount = controlPointData.IntervalCount;
+                pointData = controlPointData[controlPointIndex0];
+                int intervalCount = pointData.IntervalCount;
                 // An IntervalCount of 0 gives an infinite step, so it must be at least 1.
                 float intervalCountRecip = 1.0f / intervalCount;
                 float t = intervalCountRecip;
@@ -520,18 +520,18 @@ namespace Briteto
                 controlPointIndex1 = (controlPointIndex0 + 1) % ControlPointCount;
 
                 // Reset data containers                
-                controlPointData.intervalPositions = new Vector3[intervalCount + 1];
-                controlPointData.intervalLengths = new float[intervalCount + 1];
+                pointData.intervalPositions = new Vector3[intervalCount + 1];
+                pointData.intervalLengths = new float[intervalCount + 1];
 
                 // If this point is the last one, there is nowhere to go, so the length of this segment will be zero.
-                controlPointData.curveLength = 0.0f;
-                controlPointData.curveLengthRecip = 1.0f;
+                pointData.curveLength = 0.0f;
+                pointData.curveLengthRecip = 1.0f;
 
                 // Record the position of the first interval
-                controlPointData.intervalPositions[0] = firstIntervalPosition;
+                pointData.intervalPositions[0] = firstIntervalPosition;
                 // intervalLengths holds distance from the spline start, not within the segment, so
                 // segment lookups compare against the running total.
-                controlPointData.intervalLengths[0] = length;
+                pointData.intervalLengths[0] = length;
 
                 float intervalLength = 0.0f;
 
@@ -548,16 +548,16 @@ namespace Briteto
                             intervalPosition.y = raycastHit.point.y;
                         }
                     }
-                    controlPointData.intervalPositions[intervalIndex] = intervalPosition;
+                    pointData.intervalPositions[intervalIndex] = intervalPosition;
 
                     // Record the position of the interval start
                     intervalLength = Vector3.Distance(firstIntervalPosition, intervalPosition);
-                    controlPointData.curveLength += intervalLength;
+                    pointData.curveLength += intervalLength;
 
                     firstIntervalPosition = intervalPosition;
                     t += intervalCountRecip;
                     length += intervalLength;
-                    controlPointData.intervalLengths[intervalIndex] = length;                    
+                    pointData.intervalLengths[intervalIndex] = length;                    
                 }
 
                 // Calculate the position of the end for this control point
@@ -573,18 +573,18 @@ namespace Briteto
 
                 // Record the position of the last interval                
                 intervalLength = Vector3.Distance(intervalPosition, firstIntervalPosition);
-                controlPointData.curveLength += intervalLength;
+                pointData.curveLength += intervalLength;
                 // A segment whose end points coincide gets a zero length and an infinite
                 // reciprocal; the lookups check curveLength for that.
-                controlPointData.curveLengthRecip = 1.0f / controlPointData.curveLength;
+                pointData.curveLengthRecip = 1.0f / pointData.curveLength;
                 
                 length += intervalLength;
 
-                controlPointData.intervalPositions[intervalCount] = intervalPosition;
-                controlPointData.intervalLengths[intervalCount] = length;
-                controlPointData.length = length;
+                pointData.intervalPositions[intervalCount] = intervalPosition;
+                pointData.intervalLengths[intervalCount] = length;
+                pointData.length = length;
 
-                length = controlPointData.length;
+                length = pointData.length;
             }
             return length;
         }

@@ -127,7 +127,7 @@ namespace Briteto
         IEnumerator AnimateMailboxCoroutine(GameObject mailboxObject, int themeIndex, Vector3 finalScale, Vector3 finalRotation, float totalDuration = 1f, float initialDelay = 0.4f)
         {
             float swayMagnitude = 0;
-            if (themeIndex != 2)
+            if (themeIndex != (int)FlipperLevelManager.LevelTheme.World_02)
             {
                 // Sway is 22.5 to 27.5 degrees in a random direction; theme index 2 gets no sway.
                 swayMagnitude = (20 + UnityEngine.Random.Range(2.5f, 7.5f)) * RandomSign();

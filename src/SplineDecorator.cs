@@ -19,25 +19,25 @@ namespace Briteto
 			if (frequency <= 0 || items == null || items.Length == 0) {
 				return;
 			}
-			float alpha = frequency * items.Length;
+			float stepSize = frequency * items.Length;
 
 			// Open splines divide by count - 1 so the last item lands on t = 1; e.g. 2 items x 3
 			// gives steps of 1/5. Loops use 1/count to avoid doubling the start point.
-			if (spline.Loop || alpha == 1.0f) {
-				alpha = 1f / alpha;
+			if (spline.Loop || stepSize == 1.0f) {
+				stepSize = 1f / stepSize;
 			}
 			else
 			{
-				alpha = 1f / (alpha - 1f);
+				stepSize = 1f / (stepSize - 1f);
 			}
 			int j = 0;
 			for (int i = 0; i < frequency; i++) {
 				for (int b = 0; b < items.Length; ++b) {
 					Transform item = Instantiate(items[b]);
-					Vector3 position = spline.GetPoint(j * alpha);
+					Vector3 position = spline.GetPoint(j * stepSize);
 					item.transform.localPosition = position;
 					if (lookForward) {
-						item.transform.LookAt(position + spline.GetDirection(j* alpha));
+						item.transform.LookAt(position + spline.GetDirection(j* stepSize));
 					}
 					item.transform.parent = transform;
 					++j;

@@ -9,7 +9,7 @@ namespace Briteto
 
         private Vector3 startPos;
         private Vector3 endPos;
-        private float speed = 5f;
+        private float duration = 5f;
 
         void OnEnable()
         {
@@ -38,7 +38,7 @@ namespace Briteto
                 transform.eulerAngles = new Vector3(0f, 0f, 0f);
             }
 
-            speed = Random.Range(10f, 20f);
+            duration = Random.Range(10f, 20f);
             yield return TransitionManager.StartTransition(delegate (object pos)
             {
                 transform.localPosition = (Vector3)pos;
@@ -46,7 +46,7 @@ namespace Briteto
             {
                 startPos,
                 endPos
-            }, speed, new System.Func<float, float>(TransitionManager.TransitionSmooth), 1, 0f, null);
+            }, duration, TransitionManager.TransitionSmooth, 1, 0f, null);
             // Starts the next pass after this one ends; StopAllCoroutines in OnDisable is what
             // breaks the chain.
             StartCoroutine(Move());
