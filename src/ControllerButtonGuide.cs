@@ -117,11 +117,7 @@ namespace Briteto
 
 		private Sprite GetButtonGuideTexture(ButtonGuide guide)
 		{
-			Sprite texture = null;
-			
-			texture = Resources.Load<Sprite>(string.Format("ButtonGuides/{0}/ButtonGuide{1}", ButtonGuidesPlatform, guide.ToString()));
-			
-			return texture;
+			return Resources.Load<Sprite>(string.Format("ButtonGuides/{0}/ButtonGuide{1}", ButtonGuidesPlatform, guide.ToString()));
 		}
 	}
 }

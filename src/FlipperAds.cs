@@ -327,7 +327,7 @@ namespace Briteto
             {
                 // Runs only after the first ShowRewardedVideoAd registers this component, so the
                 // timer does not advance before then.
-                adCountdownTimer -= (Time.deltaTime);
+                adCountdownTimer -= Time.deltaTime;
             }
             else if (!showAd)
             {

@@ -106,7 +106,7 @@ namespace Briteto
             AudioClip[] audios = Resources.LoadAll<AudioClip>(audioParentFolderResourcesPath);
 
             //quickly iterate and count.
-            string prevAudioIndex = string.Empty;
+            string prevAudioName = string.Empty;
             string audioName = string.Empty;
             int numberOfSounds = 0;
             //iterate all audio in our folder.
@@ -125,16 +125,16 @@ namespace Briteto
                 audioName = audioName.Remove(audioName.Length - AUDIO_NAME_REMOVAL_AMOUNT);
 
                 //if this is a new audio name, store the count of the previous one
-                if (audioName != prevAudioIndex)
+                if (audioName != prevAudioName)
                 {
-                    if (prevAudioIndex != string.Empty && numberOfSounds > 0)
+                    if (prevAudioName != string.Empty && numberOfSounds > 0)
                     {
                         //add the complete number of this sound
-                        SoundDict.Add(prevAudioIndex, numberOfSounds);
+                        SoundDict.Add(prevAudioName, numberOfSounds);
                     }
 
                     //reset audioname and number of occurances
-                    prevAudioIndex = audioName;
+                    prevAudioName = audioName;
                     numberOfSounds = 1;
                 }
                 else
@@ -145,11 +145,11 @@ namespace Briteto
             }
 
             //add the last sound
-            if (prevAudioIndex != string.Empty && numberOfSounds > 0)
+            if (prevAudioName != string.Empty && numberOfSounds > 0)
             {
                 // The loop only stores a name when the next name differs, so the final group is
                 // stored here.
-                SoundDict.Add(prevAudioIndex, numberOfSounds);
+                SoundDict.Add(prevAudioName, numberOfSounds);
             }
 
             //go through them in reverse unloading each clip.

@@ -279,19 +279,19 @@ namespace Briteto
                 // even on inactive children.
                 if (Instance.worldData[(int)manager.CurrentLevelTheme].Sun != null)
                 {
-                    Renderer[] sunMaterials = Instance.worldData[(int)manager.CurrentLevelTheme].Sun.GetComponentsInChildren<Renderer>(true);
-                    for (int i = 0; i < sunMaterials.Length; ++i)
+                    Renderer[] sunRenderers = Instance.worldData[(int)manager.CurrentLevelTheme].Sun.GetComponentsInChildren<Renderer>(true);
+                    for (int i = 0; i < sunRenderers.Length; ++i)
                     {
-                        FlipperEffectManager.FadeColourTo(this, sunMaterials[i], new Color(1f, 1f, 1f, 0f), 0.25f, 0.0f);
+                        FlipperEffectManager.FadeColourTo(this, sunRenderers[i], new Color(1f, 1f, 1f, 0f), 0.25f, 0.0f);
                     }
                 }
 
                 if (Instance.worldData[(int)manager.CurrentLevelTheme].SunBottom != null)
                 {
-                    Renderer[] sunMaterials = Instance.worldData[(int)manager.CurrentLevelTheme].SunBottom.GetComponentsInChildren<Renderer>(true);
-                    for (int i = 0; i < sunMaterials.Length; ++i)
+                    Renderer[] sunRenderers = Instance.worldData[(int)manager.CurrentLevelTheme].SunBottom.GetComponentsInChildren<Renderer>(true);
+                    for (int i = 0; i < sunRenderers.Length; ++i)
                     {
-                        FlipperEffectManager.FadeColourTo(this, sunMaterials[i], new Color(1f, 1f, 1f, 0f), 0.25f, 0.0f);
+                        FlipperEffectManager.FadeColourTo(this, sunRenderers[i], new Color(1f, 1f, 1f, 0f), 0.25f, 0.0f);
                     }
                 }
             }

@@ -139,8 +139,8 @@ namespace Briteto
 
             if (buttonGuide)
             {
-                // A current guide of zero is swapped for CycleRight before the guide is disabled.
-                buttonGuide.SetGuideEnabled(false, ((0 == buttonGuide.CurrentGuide) ? ControllerButtonGuide.ButtonGuide.CycleRight : buttonGuide.CurrentGuide));
+                // A current Select guide is swapped for CycleRight before the guide is disabled.
+                buttonGuide.SetGuideEnabled(false, ((ControllerButtonGuide.ButtonGuide.Select == buttonGuide.CurrentGuide) ? ControllerButtonGuide.ButtonGuide.CycleRight : buttonGuide.CurrentGuide));
             }
         }
     }

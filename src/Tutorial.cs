@@ -81,9 +81,9 @@ namespace Briteto
             ConvertTutorialData();
 
             //Create hand
-            GameObject temp = Instantiate(Resources.Load(RESOURCES_PATH_TO_HAND)) as GameObject;
+            GameObject handObject = Instantiate(Resources.Load(RESOURCES_PATH_TO_HAND)) as GameObject;
             // The hand is a separate root object. OnDestroy removes it along with this component.
-            tutorialHand = temp.GetComponent<TutorialHand>();
+            tutorialHand = handObject.GetComponent<TutorialHand>();
 
             //Start tutorial
             StartCoroutine(StartNextTutorial());
