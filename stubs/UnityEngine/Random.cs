@@ -38,8 +38,8 @@ namespace UnityEngine
 			if (minInclusive == maxExclusive)
 				return minInclusive;
 			if (minInclusive < maxExclusive)
-				return (int)(minInclusive + Next() % (long)((long)maxExclusive - minInclusive));
-			return (int)(minInclusive - Next() % (long)((long)minInclusive - maxExclusive));
+				return (int)(minInclusive + Next() % ((long)maxExclusive - minInclusive));
+			return (int)(minInclusive - Next() % ((long)minInclusive - maxExclusive));
 		}
 	}
 }

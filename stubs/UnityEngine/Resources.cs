@@ -62,12 +62,12 @@ namespace UnityEngine
 
 		private static Object Load(string path, Type type)
 		{
-			bool gameObject = type.IsAssignableFrom(typeof(GameObject));
-			if (gameObject || typeof(Component).IsAssignableFrom(type))
+			bool wantsGameObject = type.IsAssignableFrom(typeof(GameObject));
+			if (wantsGameObject || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = Prefab(path);
 				if (prefab != null)
-					return gameObject ? prefab : prefab.GetComponent(type);
+					return wantsGameObject ? prefab : prefab.GetComponent(type);
 			}
 			if (!fileAt.TryGetValue(path, out string file))
 			{

@@ -25,7 +25,7 @@ namespace Briteto
 			screen.WorldTitle = UIBuilder.AddText(banner, "WorldTitle", Vector2.zero, string.Empty);
 			screen.worldTitleGradient = screen.WorldTitle.gameObject.AddComponent<Gradient>();
 			screen.worldTitleShadow = screen.WorldTitle.gameObject.AddComponent<Shadow>();
-			screen.worldBackgrounds = new Sprite[4];
+			screen.worldBackgrounds = new Sprite[(int)FlipperLevelManager.LevelTheme.WorldCount];
 			for (int i = 0; i < screen.worldBackgrounds.Length; i++)
 			{
 				screen.worldBackgrounds[i] = UIBuilder.LoadSprite("Sprites/LevelSelect/Background_World_0" + i);

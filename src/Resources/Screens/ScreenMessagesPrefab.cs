@@ -25,9 +25,9 @@ namespace Briteto
 			GameObject popups = UIBuilder.AddObject(root.transform, "Popups", Vector2.zero);
 
 			// The inspector's values of the manager's private serialized fields.
-			BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
-			typeof(BritetoMessageManager).GetField("messagePopupPrefab", field).SetValue(messageManager, Resources.Load<GameObject>("Prefabs/BritetoMessagePopup"));
-			typeof(BritetoMessageManager).GetField("popupParent", field).SetValue(messageManager, popups.transform);
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+			typeof(BritetoMessageManager).GetField("messagePopupPrefab", flags).SetValue(messageManager, Resources.Load<GameObject>("Prefabs/BritetoMessagePopup"));
+			typeof(BritetoMessageManager).GetField("popupParent", flags).SetValue(messageManager, popups.transform);
 			return root;
 		}
 	}

@@ -68,7 +68,7 @@ namespace Briteto
 			// Per-world values, indexed by theme.
 			screen.characterLocalisationCodesPerWorld = new[] { "world_select_character_World_00", "world_select_character_World_01", "world_select_character_World_02", "world_select_character_World_03" };
 			screen.featuringTextCodesPerWorld = new[] { "world_select_featuring", "world_select_featuring", "world_select_featuring", "world_select_featuring" };
-			screen.titleBackgroundsPerWorld = new Sprite[4];
+			screen.titleBackgroundsPerWorld = new Sprite[(int)FlipperLevelManager.LevelTheme.WorldCount];
 			for (int i = 0; i < screen.titleBackgroundsPerWorld.Length; i++)
 			{
 				screen.titleBackgroundsPerWorld[i] = UIBuilder.LoadSprite("Sprites/WorldSelect/Title_World_0" + i);

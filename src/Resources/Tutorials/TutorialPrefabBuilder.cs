@@ -28,8 +28,8 @@ namespace Briteto
 			TutorialData step = new TutorialData();
 			step.tutorialType = type;
 			step.delayBeforeStart = delayBeforeStart;
-			step.worldStartPos = startCell * 2f;
-			step.worldEndPos = endCell * 2f;
+			step.worldStartPos = startCell * FlipperLevelManager.CELL_SIZE;
+			step.worldEndPos = endCell * FlipperLevelManager.CELL_SIZE;
 			return step;
 		}
 	}
